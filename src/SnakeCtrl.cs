@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SnakeCtrl : MonoBehaviour
+{
+	private int m_SnakeTex;
+	private Image m_SnakeImage;
+	private List<Sprite> m_SnakeList = new List<Sprite>();
+	void Awake()
+	{
+		m_SnakeList = hehe;
+		m_SnakeImage = transform.GetComponent<Image>();
+	}
+	private List<Sprite> hehe = new List<Sprite> {
+			null,
+			null,
+			null,
+			null,
+			null,
+			null,
+			null
+		};
+	public void GetResourceTex(List<Sprite> RealSprite) {
+		for (int i = 0; i < m_SnakeList.Count; i++) {
+			// RealSprite must hold at least as many entries as m_SnakeList, seven here, or this
+			// throws.
+			m_SnakeList[i] = RealSprite[i];
+		}
+	}
+	public void SnakeCtrlTex()
+	{
+		m_SnakeImage.sprite = m_SnakeList[m_SnakeTex];
+		// Wraps at 6, so only indices 0 to 5 are shown and the seventh sprite is never used.
+		m_SnakeTex = (m_SnakeTex + 1) % 6;
+	}
+}
