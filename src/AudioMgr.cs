@@ -3,6 +3,29 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
+/// <summary>
+/// The sounds AudioMgr loads; each name is also the clip's path under Audios/.
+/// </summary>
+public enum MusicType
+{
+    BaJi,
+    Liu,
+    Slash,
+    Warning,
+    Puteng01,
+    Puteng02,
+    Puteng03,
+    Pia,
+    a0,
+    Wa,
+    Pack,
+    GameOver,
+    Tear,
+    ButtonUp,
+    MainBack,
+    UIChange
+}
+
 
 /// <summary>
 /// Keeps one AudioSource per loaded MusicType, created on this GameObject the first time that type

@@ -5,6 +5,24 @@ using System.Linq;
 /// <summary>
 /// 有5个ENUM是没有倒影的
 /// </summary>
+public enum BezierEnum
+{
+    ClockStraight,
+    ClockSlash,
+    UnCloStraight,
+    UnCloSlash,
+    LeftUpEx,
+    LeftDownEx,
+    RightUpEx,
+    RightDownEx,
+    StraightUpEx,
+    StraightDownEx,
+    HeroGetClothe0,
+    HeroGetClothe1,
+    HeroGetClothe2,
+    HeroGetClothe3,
+    HeroGetClothe4
+}
 
 public class BezierTask
 {
@@ -111,7 +129,7 @@ public class BezierCtrl : MonoBehaviour {
     /// Adding a task for a transform that already has one replaces the old task and restarts
     /// timing.
     /// </summary>
-    public void AddTaskToBezier(Transform tran, Vector3 SourVec, Vector3 DestVec, BezierEnum BeziType, Transform ShadowTran, Vector3 LastVec)
+    public void AddTaskToBezier(Transform tran, Vector3 SourVec, Vector3 DestVec, BezierEnum BeziType, Transform ShadowTran, Vector3 LastVec = default(Vector3))
     {
         BezierTask task = new BezierTask();
         task.SourVec = SourVec;
@@ -345,23 +363,23 @@ public class BezierCtrl : MonoBehaviour {
                         // After the arc, the card continues in a straight move to
                         // LastVecForStraight. The last argument differs for each of the five
                         // types.
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.Waiting, 0.1f);
+                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.1f);
                     }
                     else if (task.BeziType == BezierEnum.HeroGetClothe1)
                     {
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.Waiting, m_fClotheShowT);
+                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, m_fClotheShowT);
                     }
                     else if (task.BeziType == BezierEnum.HeroGetClothe2)
                     {
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.Waiting, 0.4f);
+                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.4f);
                     }
                     else if (task.BeziType == BezierEnum.HeroGetClothe3)
                     {
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.Waiting, 0.2f);
+                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.2f);
                     }
                     else if (task.BeziType == BezierEnum.HeroGetClothe4)
                     {
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.Waiting, 0.5f);
+                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.5f);
                     }
 
                 }

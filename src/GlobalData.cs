@@ -720,3 +720,47 @@ public class RulesType
     public float pointB; //移动条件参数1
     public float pointC; //移动条件参数2
 }
+
+/// <summary>
+/// The row of the Settings table, in LoadSettings' column order.
+/// </summary>
+public class SettingsInfo
+{
+    public float HeroStraightTime;
+    public float HeroSlashTime;
+    public float HeroExchangeTime;
+    public int HeroExcCD;
+    public int SnakefTotalTime;
+    public int SnakefStayTime;
+    public float NestAnimOffset;
+    public int EagleFlyMin;
+    public int EagleFlyMax;
+    public float FirStateRate;
+    public float SecStateRate;
+    public float ThirStateRate;
+    public float EagleAnimTime0;
+    public float EagleAnimTime1;
+    public float EagleAnimTime2;
+    public int MirroFrame;
+    public int ShiftGridNum;
+    public float FirstSpeed;
+    public float SecondSpeed;
+    public float ThirdSpeed;
+    public float EagleUpSpeed;
+    public float EagleDownSpeed;
+    public float FeaAnimTime;
+    public int FeatherShift;
+    public float FeaVerSpeed;
+    public float FeaAlphaChange;
+    public float FeaSpeedRatio;
+    public int FirFeaNumMin;
+    public int FirFeaNumMax;
+    public int SecFeaNumMin;
+    public int SecFeaNumMax;
+    public int ThirFeaNumMin;
+    public int ThirFeaNumMax;
+    public float RanDouble;
+    public float RanOne;
+    public float FirstDown;
+    public float TwoDown;
+}

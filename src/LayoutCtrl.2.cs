@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
@@ -860,5 +861,226 @@ public partial class LayoutCtrl : MonoBehaviour
             m_FallenShadow.gameObject.SetActive(false);
         }
     }
+
+    /// <summary>
+    /// description 创建羽毛
+    /// </summary>
+    void CreateFeather(Vector3 pos)
+    {
+        Transform feaTran = null;
+        // Feathers come from their recycle stack first, like the birds.
+        if (m_FeaRecList.Count > 0)
+        {
+            feaTran = m_FeaRecList[m_FeaRecList.Count - 1];
+            m_FeaRecList.RemoveAt(m_FeaRecList.Count - 1);
+        }
+        else
+        {
+            feaTran = (Transform)Instantiate(m_FeaPrefab);
+            feaTran.SetParent(m_FeaParent);
+            feaTran.localScale = Vector2.one;
+        }
+        feaTran.localPosition = pos;
+        int ranOrder = GlobalData.Instance.GetRanInt(0, m_FeatherList.Count);
+        Image feaImg = feaTran.GetComponent<Image>();
+        feaImg.sprite = m_FeatherList[ranOrder];
+        feaImg.color = Color.white;
+        feaTran.gameObject.SetActive(true);
+        // The first sway goes left or right at even odds.
+        int ranReverse = GlobalData.Instance.GetRanInt(0, m_iMaxRowNum) < 50 ? 1 : -1;
+        // The feather lists are parallel like the bird lists: every add and remove touches all.
+        m_FeaTranList.Add(feaTran);
+        m_FeaOriginX.Add(pos.x);
+        m_FeaReverse.Add(ranReverse);
+        m_FeaTargetList.Add(pos.x + ranReverse * m_FeaShift);
+        m_FeaOrderList.Add(ranOrder);
+        m_FeaAnimList.Add(0f);
+        m_FeaAlphaList.Add(1f);
+    }
+
+    /// <summary>
+    /// description 处理羽毛
+    /// </summary>
+    void ProcessFeather()
+    {
+        for (int i = 0; i < m_FeaTranList.Count; i++)
+        {
+            Transform feaTran = m_FeaTranList[i];
+            Image feaImg = feaTran.GetComponent<Image>();
+            // The feather swings between m_FeaShift left and right of its origin while it falls.
+            if (Mathf.Abs(feaTran.localPosition.x - m_FeaTargetList[i]) < 1f)
+            {
+                m_FeaReverse[i] = -m_FeaReverse[i];
+                m_FeaTargetList[i] = m_FeaOriginX[i] + m_FeaReverse[i] * m_FeaShift;
+            }
+            feaTran.localPosition = Vector3.MoveTowards(feaTran.localPosition,
+                new Vector3(m_FeaTargetList[i], feaTran.localPosition.y, 0f), m_FeaShift * m_FeaTotalSpeed * Time.deltaTime);
+            feaTran.localPosition -= new Vector3(0f, m_FeaVerSpeed * m_FeaTotalSpeed * Time.deltaTime);
+
+            m_FeaAnimList[i] += Time.deltaTime;
+            if (m_FeaAnimList[i] >= m_FeaAnimOffset)
+            {
+                m_FeaAnimList[i] = 0f;
+                m_FeaOrderList[i] = (m_FeaOrderList[i] + 1) % m_FeatherList.Count;
+                feaImg.sprite = m_FeatherList[m_FeaOrderList[i]];
+            }
+
+            // The alpha drops by m_FeaAlphaChange every frame; at m_MinFeaAlpha the feather goes
+            // back to the pool.
+            m_FeaAlphaList[i] -= m_FeaAlphaChange;
+            feaImg.color = new Color(1f, 1f, 1f, m_FeaAlphaList[i]);
+            if (m_FeaAlphaList[i] <= m_MinFeaAlpha)
+            {
+                feaTran.gameObject.SetActive(false);
+                m_FeaRecList.Add(feaTran);
+                m_FeaTranList.RemoveAt(i);
+                m_FeaOriginX.RemoveAt(i);
+                m_FeaReverse.RemoveAt(i);
+                m_FeaTargetList.RemoveAt(i);
+                m_FeaOrderList.RemoveAt(i);
+                m_FeaAnimList.RemoveAt(i);
+                m_FeaAlphaList.RemoveAt(i);
+                i--;
+            }
+        }
+    }
+
+    /// <summary>
+    /// description 回收鸟
+    /// </summary>
+    void RecycleEagle(Transform eagle, int index)
+    {
+        Transform shadow = m_EagleShadowList[index];
+        // CreateEagle reuses a recycled bird as it is, so its fall spin and mirroring are undone
+        // here.
+        eagle.localRotation = Quaternion.identity;
+        eagle.localScale = Vector3.one;
+        shadow.localRotation = Quaternion.identity;
+        shadow.localScale = Vector3.one;
+        eagle.gameObject.SetActive(false);
+        shadow.gameObject.SetActive(false);
+        m_RecycleEagle.Add(eagle);
+        m_RecycleShadowList.Add(shadow);
+
+        m_EagleShadowList.RemoveAt(index);
+        m_FlyEagleList.RemoveAt(index);
+        m_EagleStateList.RemoveAt(index);
+        m_OriginPosList.RemoveAt(index);
+        m_TargetPosList.RemoveAt(index);
+        m_EagleFrameList.RemoveAt(index);
+        m_EagleAnimTimeList.RemoveAt(index);
+        m_FlySpeedX.RemoveAt(index);
+        m_SpeedReverse.RemoveAt(index);
+        m_EagleMoveX.RemoveAt(index);
+        m_BeCaught.RemoveAt(index);
+        m_EagleOrderList.RemoveAt(index);
+        m_EagleFlyTimer.RemoveAt(index);
+        m_EagleTotalTime.RemoveAt(index);
+
+        if (m_CurEagle == eagle)
+        {
+            m_CurEagle = null;
+        }
+    }
+
+    /// <summary>
+    /// description 人物落地
+    /// </summary>
+    void HeroLand()
+    {
+        UnParentRot();
+        // The bird lets go: it flies on uncaught, and with m_CurEagle cleared neither
+        // ProcessEagle nor Update moves the heroes or arms m_CanLand again before SetCatchFalse
+        // runs.
+        m_BeCaught[m_BeCaught.Count - 1] = false;
+        m_CurEagle = null;
+        m_Hero0Tran.localRotation = Quaternion.identity;
+        m_Hero1Tran.localRotation = Quaternion.identity;
+
+        // Rows were recycled during the flight, so the controlled hero takes the nearest tile
+        // still in m_GridMap whose tile ahead, one row on and one column toward the layout's
+        // side, is there for the other hero.
+        Transform ctrledTran = m_Hero0Ctrled ? m_Hero0Tran : m_Hero1Tran;
+        int iAhead = m_LayoutType == LayoutType.RightBehind ? m_iMaxRowNum - 1 : m_iMaxRowNum + 1;
+        int iLandSerial = -1;
+        float fMinDis = 0f;
+        foreach (KeyValuePair<int, Transform> grid in m_GridMap)
+        {
+            Vector3 disVec = grid.Value.localPosition - ctrledTran.localPosition;
+            float fDis = Mathf.Abs(disVec.x) + Mathf.Abs(disVec.y);
+            if (m_GridMap.ContainsKey(grid.Key + iAhead) && (iLandSerial < 0 || fDis < fMinDis))
+            {
+                iLandSerial = grid.Key;
+                fMinDis = fDis;
+            }
+        }
+        if (m_Hero0Ctrled)
+        {
+            m_iHero0Serial = iLandSerial;
+            m_iHero1Serial = iLandSerial + iAhead;
+        }
+        else
+        {
+            m_iHero1Serial = iLandSerial;
+            m_iHero0Serial = iLandSerial + iAhead;
+        }
+        m_Hero0Tran.localPosition = m_GridMap[m_iHero0Serial].localPosition;
+        m_Hero1Tran.localPosition = m_GridMap[m_iHero1Serial].localPosition;
+        m_Shadow0Tran.localPosition = m_Hero0Tran.localPosition + m_ShaOriVec;
+        m_Shadow1Tran.localPosition = m_Hero1Tran.localPosition + m_ShaOriVec;
+        m_Shadow0Tran.localRotation = Quaternion.identity;
+        m_Shadow1Tran.localRotation = Quaternion.identity;
+        AnimHero0Suit(HeroEnum.Nor);
+        AnimHero1Suit(HeroEnum.Nor);
+
+        // The climb counters start again from zero for the next ride.
+        m_EagleMoveY = 0f;
+        m_EagleLastMoveY = 0f;
+        m_UpGrid = 0;
+        m_RefreshGrid = 0;
+        m_LastWaitTime = 0;
+
+        // m_CatchEagle is still set here, so a nest under the hero knocks its bird down and a bare
+        // hero ends the run.
+        GetClothesAfterMove(m_Hero0Ctrled);
+    }
+
+    /// <summary>
+    /// description 延迟一帧取消抓取
+    /// </summary>
+    IEnumerator SetCatchFalse()
+    {
+        // One frame later, so the release of the landing touch is not read as a tap.
+        yield return null;
+        m_CatchEagle = false;
+    }
     #endregion
+
+    /// <summary>
+    /// description 掉落衣服拉伸
+    /// </summary>
+    void ClotheStrech()
+    {
+        if (m_StrechClotheTran == null)
+        {
+            return;
+        }
+        // The dropped piece grows to m_fStrechScale, shrinks to m_fShrinkScale, then settles at 1.
+        m_fStrechCurT += Time.deltaTime;
+        if (m_fStrechCurT < m_fStrechTime)
+        {
+            m_StrechClotheTran.localScale = Vector3.Lerp(Vector3.one, new Vector3(m_fStrechScale, m_fStrechScale, 1f), m_fStrechCurT / m_fStrechTime);
+        }
+        else if (m_fStrechCurT < m_fStrechTime + m_fShrinkTime)
+        {
+            m_StrechClotheTran.localScale = Vector3.Lerp(new Vector3(m_fStrechScale, m_fStrechScale, 1f),
+                new Vector3(m_fShrinkScale, m_fShrinkScale, 1f), (m_fStrechCurT - m_fStrechTime) / m_fShrinkTime);
+        }
+        else
+        {
+            m_StrechClotheTran.localScale = Vector3.one;
+            m_StrechClotheTran = null;
+            m_fStrechCurT = 0f;
+        }
+    }
 }

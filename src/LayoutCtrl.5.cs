@@ -1,13 +1,40 @@
 using UnityEngine;
 public enum HeroEnum{
 	Nor,
+	Left1,
 	Left2,
 	Left3,
+	LeftClimb,
+	Right1,
 	Right2,
-	Right3
+	Right3,
+	RightDrag
+}
+
+public enum GridType{
+	Empty,
+	Clothes,
+	Pack,
+	EagleNest
+}
+
+public enum SuitSerial{
+	Shangyi = 0,
+	Kuzi,
+	Toushi,
+	Neiyi,
+	Neiku
+}
+
+public enum EagleState{
+	Whole,
+	HalfNake,
+	Naked,
+	Fall
 }
 
 public enum LayoutType{
+	whole = 0,
 	MidBehind = 1,
 	RightBehind,
 	LeftBehind,
@@ -26,7 +53,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 		}
         if (m_Left)
         {
-            if (m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.MidBehind)
+            if (m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.MidBehind || m_LayoutType == LayoutType.LeftBehind)
             {
                 if (m_Hero0Ctrled)
                 {
@@ -178,10 +205,9 @@ public partial class LayoutCtrl : MonoBehaviour {
         }
         else
         {
-            // When m_Left is false, the MidBehind and RightBehind branches match the m_Left branch
-            // except for the layout they end in. LeftBehind matches no branch, so every tap does
-            // nothing.
-            if (m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.MidBehind)
+            // When m_Left is false, the branches match the m_Left branch except for the layout they
+            // end in. LeftBehind takes the default layout's poses.
+            if (m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.MidBehind || m_LayoutType == LayoutType.LeftBehind)
             {
                 if (m_Hero0Ctrled)
                 {
@@ -713,6 +739,12 @@ public partial class LayoutCtrl : MonoBehaviour {
 		TipsInit();
 		m_TipsShowing = false;
 		m_RestartObj.transform.parent.gameObject.SetActive(false);
+	}
+	/// <summary>
+	/// Looks up the tips panel's button, whose parent PressTipsBtn hides.
+	/// </summary>
+	void TipsInit(){
+		m_RestartObj = transform.Find("Tips/Restart").gameObject;
 	}
 	/// <summary>
 	/// Runs before an index changes, so the tile checked is the one being left. Only tiles listed

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using DG.Tweening;
 using System.Collections.Generic;
 using System.Linq;
 

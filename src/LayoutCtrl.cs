@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using GameDataEditor;
 
 public partial class LayoutCtrl : MonoBehaviour 
 {
@@ -311,8 +310,8 @@ public partial class LayoutCtrl : MonoBehaviour
 	[HideInInspector]
 	public	bool				m_DealBug = false;
 	List<int>					m_EagLineList = new List<int>();
-	public int HERO0NUM{get{return 99;}}
-	public int HERO1NUM{get{return 99;}}
+	public int HERO0NUM{get{return m_Hero0_0List.Count + m_Hero0_1List.Count + m_Hero0_2List.Count + m_Hero0_3List.Count + m_Hero0_4List.Count;}}
+	public int HERO1NUM{get{return m_Hero1_0List.Count + m_Hero1_1List.Count + m_Hero1_2List.Count + m_Hero1_3List.Count + m_Hero1_4List.Count;}}
 	List<int>					m_EagPowList = new List<int>();
 	List<int>					m_EagPosList = new List<int>();
 	List<int>					m_PackLineList = new List<int>();
@@ -328,6 +327,7 @@ public partial class LayoutCtrl : MonoBehaviour
 	int 						m_EagIndexFour = 0;
 	int 						m_PackIndexTwo = 0;
 	int							m_PackIndexFour = 0;
+	Vector3						m_RootOriginPos = Vector3.zero;
 
 	public int GetLastWordsID()
 	{
@@ -401,6 +401,207 @@ public partial class LayoutCtrl : MonoBehaviour
 		m_IdleEagleParTran = this.transform.Find("IdleEagles");
 		// InitValues runs last because it may rely on every transform and resource found above.
 		InitValues();
+	}
+
+	void Start()
+	{
+		m_UICtrl = transform.parent.Find("UI").GetComponent<UICtrl>();
+		m_Confirm = transform.parent.Find("Confirm").GetComponent<Confirm>();
+		m_HeroParentTran = transform.Find("HeroParent");
+		m_Hero0Tran = m_HeroParentTran.Find("0");
+		m_Hero1Tran = m_HeroParentTran.Find("1");
+		m_Hero0Img = m_Hero0Tran.GetComponent<Image>();
+		m_Hero1Img = m_Hero1Tran.GetComponent<Image>();
+		m_Hero0Col = m_Hero0Tran.GetComponent<Collider>();
+		m_Hero1Col = m_Hero1Tran.GetComponent<Collider>();
+		for(int i = 0; i < m_Hero0Suit.Length; ++i)
+		{
+			m_Hero0Suit[i] = m_Hero0Tran.GetChild(i).GetComponent<Image>();
+			m_Hero1Suit[i] = m_Hero1Tran.GetChild(i).GetComponent<Image>();
+		}
+		m_Shadow0Tran = m_HeroParentTran.Find("Shadow0");
+		m_Shadow1Tran = m_HeroParentTran.Find("Shadow1");
+		m_Hero0Shadow = m_Shadow0Tran.GetComponent<Image>().material;
+		m_Hero1Shadow = m_Shadow1Tran.GetComponent<Image>().material;
+		m_RotPoint0 = m_HeroParentTran.Find("RotPoint0");
+		m_RotPoint1 = m_HeroParentTran.Find("RotPoint1");
+		// At rest the idle eagles draw above the heroes.
+		m_iUpperIndex = m_IdleEagleParTran.GetSiblingIndex();
+		m_iLowerIndex = m_HeroParentTran.GetSiblingIndex();
+		// Body sprites are keyed by (int)HeroEnum, one for each of the nine poses.
+		for(int i = 0; i < HeroAnimDelta.Length; ++i)
+		{
+			m_Hero0SprMap[i] = Resources.Load("Textures/Hero/0/" + (HeroEnum)i, typeof(Sprite)) as Sprite;
+			m_Hero1SprMap[i] = Resources.Load("Textures/Hero/1/" + (HeroEnum)i, typeof(Sprite)) as Sprite;
+		}
+		m_ExCD = GlobalData.Instance.m_SettingInfo.HeroExcCD;
+		m_RootOriginPos = transform.localPosition;
+		// The eagle art is loaded before GridInit, which can place nests.
+		LoadEagle();
+		GridInit();
+		HeroInit();
+	}
+
+	/// <summary>
+	/// Starts a new run from the first-run state. m_DealBug is left as UICtrl sets it.
+	/// </summary>
+	public void Restart()
+	{
+		m_bRestart = false;
+		m_HeroMoving = false;
+		m_CameMovSuc = true;
+		m_fMovingSpeedX = 0.0f;
+		m_fMovingSpeedY = 0.0f;
+		m_HorizontalLength = 0.0f;
+		m_VerticalLength = 0.0f;
+		m_fYRisingT = 0.0f;
+		m_fHorizontalMove = 0.0f;
+		m_iNotMovingLines = 2;
+		m_bGetting = false;
+		m_GetCloTime = 0.0f;
+		m_WhiteCloTime = 0.0f;
+		m_WhiteImg.gameObject.SetActive(false);
+		m_ScaleCloTran.gameObject.SetActive(false);
+		m_StartToExc = false;
+		m_Hero0Ctrled = true;
+		m_Left = true;
+		m_LayoutType = LayoutType.whole;
+		m_iHero0Serial = m_iHero0ConstSerial;
+		m_iHero1Serial = m_iHero1ConstSerial;
+		m_CurrentScore = 0;
+		Hero0DropClothes = 0;
+		Hero1DropClothes = 0;
+		m_AlreadyPlay = false;
+		m_ExchangeCD = 2;
+		// Eagles and feathers go back to their pools and the ride ends.
+		for(int i = m_FlyEagleList.Count - 1; i >= 0; --i)
+		{
+			RecycleEagle(m_FlyEagleList[i], i);
+		}
+		for(int i = 0; i < m_FeaTranList.Count; ++i)
+		{
+			m_FeaTranList[i].gameObject.SetActive(false);
+			m_FeaRecList.Add(m_FeaTranList[i]);
+		}
+		m_FeaTranList.Clear();
+		m_FeaOriginX.Clear();
+		m_FeaTargetList.Clear();
+		m_FeaReverse.Clear();
+		m_FeaOrderList.Clear();
+		m_FeaAnimList.Clear();
+		m_FeaAlphaList.Clear();
+		m_CatchEagle = false;
+		m_CanLand = false;
+		m_HeroFlyTime = 0.0f;
+		m_EagleMoveY = 0.0f;
+		m_EagleLastMoveY = 0.0f;
+		m_UpGrid = 0;
+		m_RefreshGrid = 0;
+		m_LastWaitTime = 0;
+		UnParentRot();
+		m_FallenEagle.gameObject.SetActive(false);
+		m_FallenShadow.gameObject.SetActive(false);
+		// Items and nests are pooled, then the tiles, before the board is built again.
+		foreach(int iSerial in m_ItemsMap.Keys.ToList())
+		{
+			RecyleItems(iSerial);
+		}
+		m_EagleNestDic.Clear();
+		m_NestOrderList.Clear();
+		m_RecGridList.AddRange(m_GridMap.Values);
+		m_GridMap.Clear();
+		m_GridTypeMap.Clear();
+		m_GridClotherMap.Clear();
+		m_EagLineList.Clear();
+		m_EagPowList.Clear();
+		m_EagPosList.Clear();
+		m_PackLineList.Clear();
+		m_PackPowList.Clear();
+		m_PackPosList.Clear();
+		m_EagIndexTwo = 11;
+		m_EagIndexFour = 0;
+		m_PackIndexTwo = 0;
+		m_PackIndexFour = 0;
+		m_iSArrive = false;
+		m_isChangeRan = false;
+		m_isAlreadySix = false;
+		m_ClothBigRan = GlobalData.Instance.m_RuleDic[0].pointA;
+		m_ClothOddRan = GlobalData.Instance.m_RuleDic[0].pointB;
+		m_ClothSmallRan = GlobalData.Instance.m_RuleDic[0].pointC;
+		m_iCurLine = 18;
+		// The view and the four background panels go back where Start and Awake left them.
+		transform.localPosition = m_RootOriginPos;
+		m_UpperBack0.localPosition = new Vector3(-715.0f - m_UpperBack0.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY + m_UpperBack0.GetComponent<RectTransform>().sizeDelta.y, 0.0f);
+		m_UpperBack1.localPosition = new Vector3(725.0f + m_UpperBack1.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY + m_UpperBack0.GetComponent<RectTransform>().sizeDelta.y, 0.0f);
+		m_LowerBack0.localPosition = new Vector3(-715.0f - m_LowerBack0.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY, 0.0f);
+		m_LowerBack1.localPosition = new Vector3(725.0f + m_UpperBack1.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY, 0.0f);
+		m_IdleEagleParTran.SetSiblingIndex(m_iUpperIndex);
+		m_HeroParentTran.SetSiblingIndex(m_iLowerIndex);
+		m_MileStone.gameObject.SetActive(false);
+		m_ShowMile = false;
+		m_MileSpeedStart = 400.0f;
+		m_MileSpeedEnd = 700.0f;
+		m_Huicheng0Tran.gameObject.SetActive(false);
+		m_Huicheng1Tran.gameObject.SetActive(false);
+		if(null != m_ChestHair0Tran)
+		{
+			m_ChestHair0Tran.gameObject.SetActive(false);
+		}
+		if(null != m_ChestHair1Tran)
+		{
+			m_ChestHair1Tran.gameObject.SetActive(false);
+		}
+		m_bHero0ChestHair = true;
+		m_bHero1ChestHair = true;
+		m_LastTemp = 0;
+		m_LastWordsID = 0;
+		m_DanmuID = 0;
+		m_fDanmuTime = 0.0f;
+		m_BezierCtrl.ClearAll();
+		GetComponent<StraightCtrl>().ClearAll();
+		m_UICtrl.RecyclePackClothes();
+		// A move cut short leaves its spin and scale on the heroes and their shadows.
+		m_Hero0Tran.localRotation = Quaternion.identity;
+		m_Hero1Tran.localRotation = Quaternion.identity;
+		m_Shadow0Tran.localRotation = Quaternion.identity;
+		m_Shadow1Tran.localRotation = Quaternion.identity;
+		m_Hero0Tran.localScale = Vector3.one;
+		m_Hero1Tran.localScale = Vector3.one;
+		m_Shadow0Tran.localScale = Vector3.one;
+		m_Shadow1Tran.localScale = Vector3.one;
+		CloudRestart();
+		GridInit();
+		HeroInit();
+	}
+
+	/// <summary>
+	/// Dresses both heroes in their start clothes and stands them, with their shadows, on their
+	/// tiles. Start and Restart share it.
+	/// </summary>
+	void HeroInit()
+	{
+		GlobalData.Instance.LoadHero0Clothes(ref m_Hero0_0List, ref m_Hero0_1List, ref m_Hero0_2List, ref m_Hero0_3List, ref m_Hero0_4List);
+		GlobalData.Instance.LoadHero1Clothes(ref m_Hero1_0List, ref m_Hero1_1List, ref m_Hero1_2List, ref m_Hero1_3List, ref m_Hero1_4List);
+		ChangeHero0Suit(SuitSerial.Shangyi);
+		ChangeHero0Suit(SuitSerial.Kuzi);
+		ChangeHero0Suit(SuitSerial.Toushi);
+		ChangeHero0Suit(SuitSerial.Neiyi);
+		ChangeHero0Suit(SuitSerial.Neiku);
+		ChangeHero1Suit(SuitSerial.Shangyi);
+		ChangeHero1Suit(SuitSerial.Kuzi);
+		ChangeHero1Suit(SuitSerial.Toushi);
+		ChangeHero1Suit(SuitSerial.Neiyi);
+		ChangeHero1Suit(SuitSerial.Neiku);
+		AnimHero0Suit(HeroEnum.Nor);
+		AnimHero1Suit(HeroEnum.Nor);
+		m_UICtrl.RefreshHero0Num(HERO0NUM);
+		m_UICtrl.RefreshHero1Num(HERO1NUM);
+		m_Hero0Col.enabled = true;
+		m_Hero1Col.enabled = true;
+		m_Hero0Tran.localPosition = m_GridMap[m_iHero0Serial].localPosition;
+		m_Hero1Tran.localPosition = m_GridMap[m_iHero1Serial].localPosition;
+		m_Shadow0Tran.localPosition = m_Hero0Tran.localPosition + m_ShaOriVec;
+		m_Shadow1Tran.localPosition = m_Hero1Tran.localPosition + m_ShaOriVec;
 	}
 
 	void LoadCloud()
