@@ -103,6 +103,10 @@ public static class Host
         {
             Hide(ui.transform, "Number/Num0" + i, "GameOver/Number/Num0" + i, "Clothes/" + (i - 1));
         }
+        for (int i = 0; i < 3; i++)
+        {
+            ui.transform.Find("ShareInside/ScrollView/Content/Frame" + i).localPosition = new Vector3(600 * (i - 1), 0, 0);
+        }
         for (int i = 1; i <= 8; i++)
         {
             Hide(ui.transform, "GameOver/GMBC/People/Hero" + (i <= 4 ? 0 : 1) + "BC/Num0" + i);

@@ -83,7 +83,11 @@ public sealed class Game : IDisposable
     /// <summary>From the start screen to the game: loading, and the guide on a first login.</summary>
     public void ToGame()
     {
-        Run("frames 2", "send Canvas/Start ChangeToLoading", "frames 2");
+        Run("frames 2", "send Canvas/Start ChangeToLoading");
+        while (!Shown("Canvas/Guide") && !Shown("Canvas/GridParent"))
+        {
+            Run("frames 1");
+        }
         if (Shown("Canvas/Guide"))
         {
             Run("send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "frames 2");
