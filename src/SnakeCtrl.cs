@@ -31,7 +31,6 @@ public class SnakeCtrl : MonoBehaviour
 	public void SnakeCtrlTex()
 	{
 		m_SnakeImage.sprite = m_SnakeList[m_SnakeTex];
-		// Wraps at 6, so only indices 0 to 5 are shown and the seventh sprite is never used.
-		m_SnakeTex = (m_SnakeTex + 1) % 6;
+		m_SnakeTex = (m_SnakeTex + 1) % m_SnakeList.Count;
 	}
 }
