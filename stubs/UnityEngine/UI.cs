@@ -100,7 +100,8 @@ namespace UnityEngine.EventSystems
                 float h = Math.Abs(rt.m_SizeDelta.y * scale.y);
                 float left = pos.x - w * rt.m_Pivot.x;
                 float bottom = pos.y - h * rt.m_Pivot.y;
-                if (point.x >= left && point.x <= left + w && point.y >= bottom && point.y <= bottom + h)
+                // Half-open, as Unity's Rect.Contains: a zero-size rect holds no point.
+                if (point.x >= left && point.x < left + w && point.y >= bottom && point.y < bottom + h)
                 {
                     hits.Add(go);
                 }
