@@ -19,12 +19,10 @@ public class EagleTests
 
     static Transform Hero(int i) => F<Transform>("m_Hero" + i + "Tran");
 
-    /// <summary>From the start screen to the game. Game.ToGame runs 2 frames, the loading lasts 1 s.</summary>
     static Game Play()
     {
         Game game = new Game();
-        game.Run("frames 2", "send Canvas/Start ChangeToLoading", "frames 70");
-        game.Run("send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "frames 2");
+        game.ToGame();
         Assert.True(Game.Shown("Canvas/GridParent"));
         return game;
     }

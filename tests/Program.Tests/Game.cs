@@ -21,6 +21,8 @@ public sealed class Game : IDisposable
         Data = data ?? Directory.CreateTempSubdirectory("program-test-").FullName;
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Data);
         SetStatic(typeof(GlobalData), "m_Instance", null);
+        // The game's dice are seeded, so that a run goes the same way every time.
+        SetField(GlobalData.Instance, "m_random", new System.Random(1));
         SetStatic(typeof(Helper), "s_Gui", null);
         SetStatic(typeof(Helper), "s_SocketClient", null);
         SetStatic(typeof(Helper), "s_NetClient", null);
@@ -90,8 +92,9 @@ public sealed class Game : IDisposable
         }
         if (Shown("Canvas/Guide"))
         {
-            Run("send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "frames 2");
+            Run("send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch");
         }
+        Run("frames 2");
     }
 
     public void Dispose()

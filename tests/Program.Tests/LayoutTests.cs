@@ -29,9 +29,7 @@ public class LayoutTests
 
     static LayoutCtrl Play(Game game)
     {
-        game.Run("frames 2", "send Canvas/Start ChangeToLoading");
-        Until(game, () => Game.Shown("Canvas/Guide"));
-        game.Run("send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "frames 2");
+        game.ToGame();
         return Layout;
     }
 

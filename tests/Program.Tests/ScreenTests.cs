@@ -20,16 +20,11 @@ public class ScreenTests
     static string SpriteOf(string path) => Game.At(path).GetComponent<Image>().sprite.name;
     static string TextOf(string path) => Game.At(path).GetComponent<Text>().text;
 
-    // Game.ToGame runs 2 frames after ChangeToLoading; the loading screen stays 1 s, so wait it out here.
-    // The game's dice are seeded so that a climb is the same on every run (no eagle ride on the way).
+    // The game's dice are seeded so that a climb has no eagle ride on the way.
     static void ToGame(Game game)
     {
         Game.SetField(GlobalData.Instance, "m_random", new System.Random(Seed));
-        game.Run("frames 2", "send Canvas/Start ChangeToLoading", "frames 70");
-        if (Game.Shown("Canvas/Guide"))
-        {
-            game.Run("send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "frames 2");
-        }
+        game.ToGame();
         Assert.True(Game.Shown("Canvas/UI"));
     }
 

@@ -14,11 +14,9 @@ public class ShareTests
     const string Over = "Canvas/UI/GameOver/";
     const string Inside = "Canvas/UI/ShareInside/ScrollView/Content/";
 
-    /// <summary>Game.ToGame, but waiting out the 1 s loading screen (CanvasMgr.EndLoading) first.</summary>
     static void ToGame(Game game)
     {
-        game.Run("frames 2", "send Canvas/Start ChangeToLoading", "frames 61");
-        game.Run("send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "frames 2");
+        game.ToGame();
         Assert.True(Game.Shown("Canvas/GridParent") && Game.Shown("Canvas/UI"));
     }
 

@@ -38,12 +38,6 @@ public class StartUpTests
         Until(game, () => !Game.Shown("Canvas/Loading"));
     }
 
-    /// <summary>Through loading and, on a first login, the guide, to a frame of play.</summary>
-    static void Play(Game game)
-    {
-        ToLoaded(game);
-        game.Run("send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "frames 2");
-    }
 
     [Fact]
     public void StartUpEnablesTheStartButton()
@@ -198,7 +192,7 @@ public class StartUpTests
     public void CallbackOverlaySpinsHoldsThePauseAndHidesAfterFiveSeconds()
     {
         using Game game = new Game();
-        Play(game);
+        game.ToGame();
         UICtrl ui = Game.At("Canvas/UI").GetComponent<UICtrl>();
         game.Run("active Canvas/CallbackUI true");
         Assert.True(ui.m_isPause);
@@ -218,7 +212,7 @@ public class StartUpTests
     public void TipOutlivesThePauseAndTheDialogAndADialogPressIsNotATouch()
     {
         using Game game = new Game();
-        Play(game);
+        game.ToGame();
 
         // A tip shown while the game is paused still goes away; an open dialog stays open.
         Confirm.ShowConfirm("ExcPos", () => { }, false);
