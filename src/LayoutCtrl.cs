@@ -371,15 +371,7 @@ public partial class LayoutCtrl : MonoBehaviour
 		m_FeaPrefab = Resources.Load("Prefabs/Feather", typeof(Transform)) as Transform;
 		m_FallenEagle = this.transform.Find("FallenEagle");
 		m_FallenShadow = this.transform.Find("FallenShadow");
-		// The left panels are placed so their right edge sits at x = -715, and the right panels so
-		// their left edge sits at x = 725, whatever their widths. Upper panels sit one panel
-		// height above m_LowerPosY (300). For example, a 400×200 panel on the left is centred at
-		// (-915, 500).
-		m_UpperBack0.localPosition = new Vector3(-715.0f - m_UpperBack0.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY + m_UpperBack0.GetComponent<RectTransform>().sizeDelta.y, 0.0f);
-		m_UpperBack1.localPosition = new Vector3(725.0f + m_UpperBack1.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY + m_UpperBack0.GetComponent<RectTransform>().sizeDelta.y, 0.0f);
-
-		m_LowerBack0.localPosition = new Vector3(-715.0f - m_LowerBack0.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY, 0.0f);
-		m_LowerBack1.localPosition = new Vector3(725.0f + m_UpperBack1.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY, 0.0f);
+		PlaceBackPanels();
 
 		m_HeroMask = LayerMask.NameToLayer("Hero");
 		m_UISpecialMask = LayerMask.NameToLayer("UISpecial");
@@ -401,6 +393,19 @@ public partial class LayoutCtrl : MonoBehaviour
 		m_IdleEagleParTran = this.transform.Find("IdleEagles");
 		// InitValues runs last because it may rely on every transform and resource found above.
 		InitValues();
+	}
+
+	void PlaceBackPanels()
+	{
+		// The left panels are placed so their right edge sits at x = -715, and the right panels so
+		// their left edge sits at x = 725, whatever their widths. Upper panels sit one panel
+		// height above m_LowerPosY (300). For example, a 400×200 panel on the left is centred at
+		// (-915, 500).
+		m_UpperBack0.localPosition = new Vector3(-715.0f - m_UpperBack0.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY + m_UpperBack0.GetComponent<RectTransform>().sizeDelta.y, 0.0f);
+		m_UpperBack1.localPosition = new Vector3(725.0f + m_UpperBack1.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY + m_UpperBack0.GetComponent<RectTransform>().sizeDelta.y, 0.0f);
+
+		m_LowerBack0.localPosition = new Vector3(-715.0f - m_LowerBack0.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY, 0.0f);
+		m_LowerBack1.localPosition = new Vector3(725.0f + m_UpperBack1.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY, 0.0f);
 	}
 
 	void Start()
@@ -531,10 +536,7 @@ public partial class LayoutCtrl : MonoBehaviour
 		m_iCurLine = 18;
 		// The view and the four background panels go back where Start and Awake left them.
 		transform.localPosition = m_RootOriginPos;
-		m_UpperBack0.localPosition = new Vector3(-715.0f - m_UpperBack0.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY + m_UpperBack0.GetComponent<RectTransform>().sizeDelta.y, 0.0f);
-		m_UpperBack1.localPosition = new Vector3(725.0f + m_UpperBack1.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY + m_UpperBack0.GetComponent<RectTransform>().sizeDelta.y, 0.0f);
-		m_LowerBack0.localPosition = new Vector3(-715.0f - m_LowerBack0.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY, 0.0f);
-		m_LowerBack1.localPosition = new Vector3(725.0f + m_UpperBack1.GetComponent<RectTransform>().sizeDelta.x / 2.0f, m_LowerPosY, 0.0f);
+		PlaceBackPanels();
 		m_IdleEagleParTran.SetSiblingIndex(m_iUpperIndex);
 		m_HeroParentTran.SetSiblingIndex(m_iLowerIndex);
 		m_MileStone.gameObject.SetActive(false);

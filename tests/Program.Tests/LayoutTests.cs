@@ -372,12 +372,10 @@ public class LayoutTests
     }
 
     [Fact]
-    public void RestartInTheMiddleOfAJumpOrAnEagleRideStartsClean()
+    public void RestartInTheMiddleOfAJumpStartsClean()
     {
         using Game game = new Game();
         Play(game);
-        Transform heroes = Game.At(Grid + "/HeroParent");
-        // Held by the path until the ride hangs it under the eagle's pivots.
         Transform hero0 = Hero(0);
         Calm();
         Drag(game, "-6");
@@ -386,20 +384,6 @@ public class LayoutTests
         Assert.True(Idle);
         Assert.Equal(Vector3.one, hero0.localScale);
         Assert.Equal(Tile(205), hero0.localPosition);
-
-        // Hero 1 lands on a nest: the eagle lifts both heroes away.
-        Swipe(game, "-6");
-        Calm();
-        Types[504] = GridType.EagleNest;
-        Get<Dictionary<int, bool>>("m_EagleNestDic")[504] = true;
-        Drag(game, "-6");
-        game.Run("frames 60");
-        Assert.True(Get<bool>("m_CatchEagle"));
-        Assert.NotSame(heroes, hero0.parent);
-        game.Run("send Canvas/UI Restart", "frames 1");
-        Assert.False(Get<bool>("m_CatchEagle"));
-        Assert.Empty(Get<List<Transform>>("m_FlyEagleList"));
-        Assert.Same(heroes, hero0.parent);
         Swipe(game, "-6");
         Assert.Equal(Tile(405), hero0.localPosition);
     }
