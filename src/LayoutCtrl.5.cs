@@ -354,7 +354,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 		m_Left = bLeft;
 		if(bLeft){
 			//左遍移动
-			if(m_LayoutType == default(LayoutType)){
+			if(m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.LeftBehind){
 				if(m_Hero0Ctrled){//controlling hero0
 					// An index modulo a positive row length is never negative, so this check
 					// always passes and this branch never shows the border tip.
@@ -440,7 +440,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 					}
 				}
 			}else{
-				//左背在中
+				//MidBehind; LeftBehind takes the whole layout's branch above
 				if(m_Hero0Ctrled){//controlling hero0
 					if(m_iHero1Serial%m_iMaxRowNum > 0){
 						m_CameMovSuc = false;
@@ -475,7 +475,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 			}
 		}else{
 			//右遍移动
-			if(m_LayoutType == default(LayoutType)){
+			if(m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.LeftBehind){
 				if(m_Hero0Ctrled){
 					// This right-side border check also reads the other hero's column. Example
 					// with m_iRow = 5: column 4 gives 4+1 = 5, which is not below 5, so the jump

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -80,6 +81,16 @@ public sealed class Game : IDisposable
     static void SetStatic(Type type, string name, object value)
     {
         FieldOf(type, name).SetValue(null, value);
+    }
+
+    /// <summary>Empties every tile, so that no landing picks up or calls an eagle.</summary>
+    public static void Calm()
+    {
+        Dictionary<int, GridType> types = Field<Dictionary<int, GridType>>(At("Canvas/GridParent").GetComponent<LayoutCtrl>(), "m_GridTypeMap");
+        foreach (int key in new List<int>(types.Keys))
+        {
+            types[key] = GridType.Empty;
+        }
     }
 
     /// <summary>From the start screen to the game: loading, and the guide on a first login.</summary>

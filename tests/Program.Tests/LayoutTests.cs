@@ -41,20 +41,11 @@ public class LayoutTests
         }
     }
 
-    // Empties every tile, so that no landing picks up or calls an eagle.
-    static void Calm()
-    {
-        foreach (int key in Types.Keys.ToList())
-        {
-            Types[key] = GridType.Empty;
-        }
-    }
-
     static void Drag(Game game, string axis) => game.Run("touch began " + Wall, "touch moved " + axis, "touch ended " + Wall);
 
     static void Swipe(Game game, string axis)
     {
-        Calm();
+        Game.Calm();
         Drag(game, axis);
         Until(game, () => Idle);
     }
@@ -67,6 +58,9 @@ public class LayoutTests
         string point = at.position.x + " " + at.position.y;
         game.Run("touch began " + point, "touch ended " + point);
     }
+
+    // The heroes stand one row and one column apart.
+    static void Neighbours() => Assert.Equal((1, 1), (System.Math.Abs(Serial(0) / 100 - Serial(1) / 100), System.Math.Abs(Serial(0) % 100 - Serial(1) % 100)));
 
     static void Strip(int hero, bool chestHair = true)
     {
@@ -94,13 +88,13 @@ public class LayoutTests
         float rootY = layout.transform.localPosition.y;
 
         // A short move is a tap, not a jump.
-        Calm();
+        Game.Calm();
         Drag(game, "-2");
         game.Run("frames 30");
         Assert.Equal(205, Serial(0));
 
         // A swipe to the left: hero 0 jumps two rows on a shadowed Bezier curve, hero 1 swings.
-        Calm();
+        Game.Calm();
         Drag(game, "-6");
         Assert.Equal(405, Serial(0));
         Assert.Equal(BezierEnum.ClockStraight, Moves[Hero(0)].BeziType);
@@ -125,10 +119,20 @@ public class LayoutTests
             Assert.Equal(LayoutType.LeftBehind, Get<LayoutType>("m_LayoutType"));
             Assert.Equal(hero == 1, Ctrl0);
             Assert.True(Serial(hero) >= serial + 200);
+            Neighbours();
+        }
+
+        // Swipes in turn, through LeftBehind and RightBehind: the heroes stay on neighbouring tiles, and
+        // each new row adds 2 (the first swipe also shows the row that the right swipes held back).
+        for (int i = 0, score = 0; i < 16; i++, score = layout.m_CurrentScore)
+        {
+            Swipe(game, i % 2 == 0 ? "-6" : "6");
+            Neighbours();
+            Assert.True(i == 0 || layout.m_CurrentScore == score + 2);
         }
 
         // New rows come on top and the oldest go; at 50 the milestone shows; the best is saved.
-        Assert.Equal(8, layout.m_CurrentScore);
+        Assert.Equal(42, layout.m_CurrentScore);
         Assert.Contains(1800, Get<Dictionary<int, Transform>>("m_GridMap").Keys);
         layout.m_CurrentScore = 48;
         Swipe(game, "-6");
@@ -146,7 +150,7 @@ public class LayoutTests
         Assert.Equal("06", Counter(0));
 
         // Hero 0 leaves 205, dropping a piece there, and lands on a piece of clothes at 405.
-        Calm();
+        Game.Calm();
         typeof(LayoutCtrl).GetMethod("ShowNewItems", BindingFlags.Instance | BindingFlags.NonPublic)
             .Invoke(layout, new object[] { Tile(405), GridType.Clothes, 405, 511, false });
         Types[405] = GridType.Clothes;
@@ -163,7 +167,7 @@ public class LayoutTests
         Assert.Equal(Game.At("Canvas/UI/DestVec0").localPosition, flying.localPosition);
 
         // Hero 1 lands on a pack: its pieces fly out on curves, then on to the hero.
-        Calm();
+        Game.Calm();
         Types[506] = GridType.Pack;
         Drag(game, "6");
         Until(game, () => !Get<bool>("m_HeroMoving"));
@@ -205,7 +209,7 @@ public class LayoutTests
     {
         using Game game = new Game();
         Play(game);
-        Calm();
+        Game.Calm();
         Tap(game, Hero(0));
         Assert.True(Game.Shown("Canvas/Confirm/Dialog"));
         Assert.Equal(Lan("ExcPos"), TextAt("Canvas/Confirm/Dialog/Text"));
@@ -336,6 +340,17 @@ public class LayoutTests
         Assert.Equal(Lan("BorderAlert"), TextAt(Tip));
         Swipe(game, "6");
         Assert.Equal(1001, Serial(0));
+        // Right jumps walk the pair, one column a jump, to the last column, through LeftBehind.
+        for (int i = 0; i < 10; i++)
+        {
+            Swipe(game, "6");
+            Neighbours();
+        }
+        Assert.Equal(new[] { 2011, 1910 }, new[] { Serial(0), Serial(1) });
+        Assert.False(Game.Shown("Canvas/Confirm/Tip"));
+        Swipe(game, "6");
+        Assert.Equal(new[] { 2011, 1910 }, new[] { Serial(0), Serial(1) });
+        Assert.True(Game.Shown("Canvas/Confirm/Tip"));
     }
 
     [Fact]
@@ -343,7 +358,7 @@ public class LayoutTests
     {
         using Game game = new Game();
         Play(game);
-        Calm();
+        Game.Calm();
         Tap(game, Hero(0));
         Press(game, "PressNo");
         game.Run("frames 30");
@@ -356,7 +371,7 @@ public class LayoutTests
         game.Run("send Canvas/Confirm PressYes");
         Until(game, () => Moves.Count == 0 && Idle);
         game.Run("send Canvas/UI RestartGame", "frames 1");
-        Calm();
+        Game.Calm();
         Tap(game, Hero(0));
         Tap(game, Hero(0));
         Assert.False(Game.Shown("Canvas/Confirm"));
@@ -377,7 +392,7 @@ public class LayoutTests
         using Game game = new Game();
         Play(game);
         Transform hero0 = Hero(0);
-        Calm();
+        Game.Calm();
         Drag(game, "-6");
         game.Run("frames 10", "send Canvas/UI Restart", "frames 1");
         Assert.Empty(Moves);

@@ -10,7 +10,6 @@ public class ScreenTests
     const string Hero0 = "Canvas/GridParent/HeroParent/0";
     const string Snake = "Canvas/GridParent/Snake";
     const string Input = "Canvas/UI/GameOver/LastwordsCN/InputField";
-    const int Seed = 1;
     const string TipText = "Canvas/Confirm/Tip/Text";
 
     static LayoutCtrl Layout => Game.At("Canvas/GridParent").GetComponent<LayoutCtrl>();
@@ -20,15 +19,14 @@ public class ScreenTests
     static string SpriteOf(string path) => Game.At(path).GetComponent<Image>().sprite.name;
     static string TextOf(string path) => Game.At(path).GetComponent<Text>().text;
 
-    // The game's dice are seeded so that a climb has no eagle ride on the way.
     static void ToGame(Game game)
     {
-        Game.SetField(GlobalData.Instance, "m_random", new System.Random(Seed));
         game.ToGame();
         Assert.True(Game.Shown("Canvas/UI"));
     }
 
-    // Swipes left and right in turn, one row each, and lets each move settle.
+    // Swipes left and right in turn, one row each, on an empty board (no eagle ride on the way),
+    // and lets each move settle.
     static void Climb(Game game, int rows)
     {
         for (int i = 0; i < rows; i++)
@@ -39,6 +37,7 @@ public class ScreenTests
 
     static void Swipe(Game game, int i)
     {
+        Game.Calm();
         game.Run("touch began 375 300", "touch moved " + (i % 2 == 0 ? "-6" : "6"), "touch ended 375 300", "frames 60");
     }
 
