@@ -175,6 +175,10 @@ public static class Host
             case "send":
                 Engine.Send(Object(words[1]).gameObject, words[2], words.Length > 3 ? Rest(line, 3) : null);
                 break;
+            case "move":
+                Transform moved = Object(words[1]);
+                moved.localPosition = new Vector3(Number(words[2]), Number(words[3]), moved.localPosition.z);
+                break;
             case "text":
                 Object(words[1]).GetComponent<InputField>().text = words.Length > 2 ? Rest(line, 2) : string.Empty;
                 break;

@@ -1,6 +1,6 @@
 // Stand-in for the game server (not rebuilt), written for this project: it keeps the last words sent under
 // each words id, English and Chinese apart, in the order sent, and answers a Get with the words it holds from
-// the given index. Nothing in the game reads the answers; tests read them here.
+// the given index. Nothing in the game reads the answers: each Get prints one line, the request and its answer.
 using System.Collections.Generic;
 
 namespace MyNet
@@ -10,22 +10,10 @@ namespace MyNet
         private static Dictionary<int, List<string>> s_Words = new Dictionary<int, List<string>>();
         private static Dictionary<int, List<string>> s_WordsCHS = new Dictionary<int, List<string>>();
 
-        // The last Get request and its answer.
-        internal static int LastGetId { get; private set; }
-        internal static bool LastGetCHS { get; private set; }
-        internal static int LastGetFrom { get; private set; }
-        internal static List<string> LastAnswer { get; private set; }
-        internal static int GetCount { get; private set; }
-
         internal static void Reset()
         {
             s_Words.Clear();
             s_WordsCHS.Clear();
-            LastGetId = 0;
-            LastGetCHS = false;
-            LastGetFrom = 0;
-            LastAnswer = null;
-            GetCount = 0;
         }
 
         internal static void Send(int id, bool chs, byte[] utf8)
@@ -40,7 +28,7 @@ namespace MyNet
             list.Add(System.Text.Encoding.UTF8.GetString(utf8));
         }
 
-        internal static List<string> Get(int id, bool chs, int fromIndex)
+        internal static void Get(int id, bool chs, int fromIndex)
         {
             List<string> all = WordsOf(id, chs);
             List<string> answer = new List<string>();
@@ -48,12 +36,7 @@ namespace MyNet
             {
                 answer.Add(all[i]);
             }
-            LastGetId = id;
-            LastGetCHS = chs;
-            LastGetFrom = fromIndex;
-            LastAnswer = answer;
-            GetCount++;
-            return answer;
+            UnityEngine.Engine.WriteLine("Last words " + id + " " + (chs ? "CHS" : "EN") + " from " + fromIndex + ": [" + string.Join(", ", answer.ConvertAll(words => "\"" + words + "\"")) + "]");
         }
 
         // The words held under an id, in the order sent (a copy; empty when none).

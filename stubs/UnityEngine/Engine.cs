@@ -348,6 +348,16 @@ namespace UnityEngine
             {
                 return Enum.Parse(type, arg);
             }
+            if (type == typeof(List<Sprite>))
+            {
+                // one object, as Unity's SendMessage hands it: the words are Resources sprite paths
+                List<Sprite> sprites = new List<Sprite>();
+                foreach (string path in arg.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    sprites.Add((Sprite)Resources.Load(path, typeof(Sprite)));
+                }
+                return sprites;
+            }
             return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
         }
 
@@ -364,6 +374,11 @@ namespace UnityEngine
             Vector3 pos = t.position;
             sb.Append(' ', depth * 2).Append(go.name).Append(" active=").Append(go.m_ActiveSelf);
             sb.Append(" pos=(").Append(F1(pos.x)).Append(", ").Append(F1(pos.y)).Append(')');
+            Vector3 scale = t.localScale;
+            if (scale.x != 1f || scale.y != 1f || scale.z != 1f)
+            {
+                sb.Append(" scale=(").Append(F2(scale.x)).Append(", ").Append(F2(scale.y)).Append(", ").Append(F2(scale.z)).Append(')');
+            }
             Text text = Find<Text>(go);
             Image image = Find<Image>(go);
             if ((object)text != null)
@@ -404,6 +419,11 @@ namespace UnityEngine
                 d = 0;
             }
             return d.ToString("F1", CultureInfo.InvariantCulture);
+        }
+
+        static string F2(float v)
+        {
+            return v.ToString("0.0##", CultureInfo.InvariantCulture);
         }
 
         internal static Transform FindPath(string path)

@@ -266,28 +266,23 @@ public class LayoutTests
     {
         using Game game = new Game();
         LayoutCtrl layout = Play(game);
-        int count = MyNet.GameServer.GetCount;
+        string[] Requests(string printed) => printed.Split('\n').Where(line => line.StartsWith("Last words ")).ToArray();
         for (int from = 10; from <= 50; from += 10)
         {
-            game.Run("frames 481");
             // Ids 10 to 40; at 50 the requests stop until the next row.
-            Assert.Equal(from < 50 ? ++count : count, MyNet.GameServer.GetCount);
-            Assert.Equal(0, MyNet.GameServer.LastGetId);
-            Assert.Equal(System.Math.Min(from, 40), MyNet.GameServer.LastGetFrom);
-            Assert.Equal(GlobalData.Instance.g_Language != 0, MyNet.GameServer.LastGetCHS);
+            Assert.Equal(from < 50 ? new[] { "Last words 0 CHS from " + from + ": []" } : new string[0], Requests(game.Run("frames 481")));
         }
 
         // Rows restart the timer; the fifth asks from the start and moves on to the next words id.
+        int start = game.Output.Length;
         for (int i = 0; i < 5 && layout.GetLastWordsID() == 0; i++)
         {
             Swipe(game, i % 2 == 0 ? "-6" : "6");
         }
         Assert.Equal(1, layout.GetLastWordsID());
-        Assert.Equal(++count, MyNet.GameServer.GetCount);
-        Assert.Equal(0, MyNet.GameServer.LastGetFrom);
-        Until(game, () => MyNet.GameServer.GetCount > count);
-        Assert.Equal(1, MyNet.GameServer.LastGetId);
-        Assert.Equal(10, MyNet.GameServer.LastGetFrom);
+        Assert.Equal(new[] { "Last words 0 CHS from 0: []" }, Requests(game.Output.Substring(start)));
+        Until(game, () => Requests(game.Output.Substring(start)).Length > 1);
+        Assert.Equal("Last words 1 CHS from 10: []", Requests(game.Output.Substring(start))[1]);
     }
 
     [Fact]

@@ -181,14 +181,9 @@ public class ShareTests
     {
         using Game game = new Game();
         ToGame(game);
-        game.Run("send Canvas/UI PressCamera");
         // The scene lays the frames out 600 apart; the content is dragged 250 to the left.
-        for (int i = 0; i < 3; i++)
-        {
-            Game.At(Inside + "Frame" + i).localPosition = new Vector3((i - 1) * 600, 0, 0);
-        }
+        game.Run("send Canvas/UI PressCamera", "move " + Inside + " -250 0");
         Transform content = Game.At(Inside.TrimEnd('/'));
-        content.localPosition = new Vector3(-250, 0, 0);
 
         // A release with no scroll first does not snap.
         game.Run("touch ended 375 667", "frames 2");
@@ -217,17 +212,11 @@ public class ShareTests
     {
         using Game game = new Game();
         ToGame(game);
-        List<Sprite> sprites = new List<Sprite>();
-        for (int i = 0; i < 7; i++)
+        game.Run("send Canvas/GridParent/Snake GetResourceTex Textures/Snake/0 Textures/Snake/1 Textures/Snake/2 " +
+            "Textures/Snake/3 Textures/Snake/4 Textures/Snake/5 Textures/Snake/6");
+        for (int step = 0; step < 8; step++)
         {
-            sprites.Add(Resources.Load("Textures/Snake/" + i, typeof(Sprite)) as Sprite);
-        }
-        Game.At("Canvas/GridParent/Snake").GetComponent<SnakeCtrl>().GetResourceTex(sprites);
-        Image image = Game.At("Canvas/GridParent/Snake").GetComponent<Image>();
-        for (int step = 0; step < 15; step++)
-        {
-            game.Run("send Canvas/GridParent/Snake SnakeCtrlTex");
-            Assert.Same(sprites[step % 7], image.sprite);
+            Assert.Contains(" sprite=" + step % 7 + " ", game.Run("send Canvas/GridParent/Snake SnakeCtrlTex", "dump Canvas/GridParent/Snake"));
         }
     }
 
