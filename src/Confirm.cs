@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The Canvas child "Confirm": a short tip ("Tip") and a dialog ("Dialog") with Yes/No or OK
-/// buttons. Callers do not activate it, so each Show does.
+/// buttons. Each Show activates it, whether or not the caller has (LayoutCtrl.ShowExcConfirm does).
 /// </summary>
 public class Confirm : MonoBehaviour
 {

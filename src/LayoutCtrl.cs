@@ -545,11 +545,11 @@ public partial class LayoutCtrl : MonoBehaviour
 		m_MileSpeedEnd = 700.0f;
 		m_Huicheng0Tran.gameObject.SetActive(false);
 		m_Huicheng1Tran.gameObject.SetActive(false);
-		if(null != m_ChestHair0Tran)
+		if(m_ChestHair0Tran != null)
 		{
 			m_ChestHair0Tran.gameObject.SetActive(false);
 		}
-		if(null != m_ChestHair1Tran)
+		if(m_ChestHair1Tran != null)
 		{
 			m_ChestHair1Tran.gameObject.SetActive(false);
 		}

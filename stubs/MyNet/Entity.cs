@@ -14,7 +14,10 @@ public abstract class IEntity
 
     public abstract bool Init(IMarsList args);
 
-    public abstract bool Shut();
+    public virtual bool Shut()
+    {
+        return true;
+    }
 
     public GAMEID GetID()
     {

@@ -74,38 +74,10 @@ public class Mars : IMars
 
     public Mars(IMars src)
     {
-        Mars mars = src as Mars;
-        if (mars != null)
-        {
-            m_Type = mars.m_Type;
-            m_Value = mars.m_Value;
-            return;
-        }
-        m_Type = src.GetType();
-        switch (m_Type)
-        {
-        case MARSType.MARS_T_BOOL:
-            m_Value = src.GetBool();
-            break;
-        case MARSType.MARS_T_INT:
-            m_Value = src.GetInt();
-            break;
-        case MARSType.MARS_T_LONG:
-            m_Value = src.GetLong();
-            break;
-        case MARSType.MARS_T_FLOAT:
-            m_Value = src.GetFloat();
-            break;
-        case MARSType.MARS_T_DOUBLE:
-            m_Value = src.GetDouble();
-            break;
-        case MARSType.MARS_T_STRING:
-            m_Value = src.GetUtf8Bytes();
-            break;
-        case MARSType.MARS_T_OBJECT:
-            m_Value = src.GetObject();
-            break;
-        }
+        // Mars is the only IMars.
+        Mars mars = (Mars)src;
+        m_Type = mars.m_Type;
+        m_Value = mars.m_Value;
     }
 
     public Mars(MARSType type, bool value)

@@ -32,12 +32,6 @@ namespace MyNet
             return true;
         }
 
-        public override bool Shut()
-        {
-            Disconnect();
-            return true;
-        }
-
         internal void Connect()
         {
             m_WorkState = WORK_STATE_ENUM.WORK_NING;

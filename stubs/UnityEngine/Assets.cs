@@ -240,35 +240,17 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        internal Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-        internal Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-
         internal Material()
         {
         }
 
+        // No renderer reads a material's values.
         public void SetTexture(string name, Texture value)
         {
-            m_Textures[name] = value;
         }
 
         public void SetFloat(string name, float value)
         {
-            m_Floats[name] = value;
-        }
-
-        internal Texture GetTexture(string name)
-        {
-            Texture t;
-            m_Textures.TryGetValue(name, out t);
-            return t;
-        }
-
-        internal float GetFloat(string name)
-        {
-            float f;
-            m_Floats.TryGetValue(name, out f);
-            return f;
         }
     }
 

@@ -191,7 +191,7 @@ namespace UnityEngine
                 }
             }
 
-            // coroutines waiting for a next frame, seconds or another coroutine
+            // coroutines waiting for a next frame or seconds
             foreach (Coroutine co in new List<Coroutine>(s_Coroutines))
             {
                 if (co.m_Done || co.m_Frame >= Time.s_FrameCount)
@@ -206,9 +206,6 @@ namespace UnityEngine
                     break;
                 case Coroutine.WaitSeconds:
                     ready = Time.s_Time + 1e-5 >= co.m_Until;
-                    break;
-                case Coroutine.WaitRoutine:
-                    ready = co.m_WaitFor.m_Done;
                     break;
                 }
                 if (ready)
@@ -922,13 +919,7 @@ namespace UnityEngine
         {
             try
             {
-                object r = m.Invoke(c, args);
-                // a message declared as a coroutine (IEnumerator Start) runs as one
-                IEnumerator routine = r as IEnumerator;
-                if (routine != null && c is MonoBehaviour)
-                {
-                    StartCoroutine((MonoBehaviour)c, routine, null);
-                }
+                m.Invoke(c, args);
             }
             catch (Exception e)
             {
@@ -1133,17 +1124,6 @@ namespace UnityEngine
                     co.m_Stack.Push(nested);
                     continue;
                 }
-                Coroutine other = y as Coroutine;
-                if ((object)other != null)
-                {
-                    if (other.m_Done)
-                    {
-                        continue;
-                    }
-                    co.m_Wait = Coroutine.WaitRoutine;
-                    co.m_WaitFor = other;
-                    return;
-                }
                 WaitForSeconds seconds = y as WaitForSeconds;
                 if ((object)seconds != null)
                 {
@@ -1175,7 +1155,6 @@ namespace UnityEngine
         internal const int WaitFrame = 0;
         internal const int WaitSeconds = 1;
         internal const int WaitEnd = 2;
-        internal const int WaitRoutine = 3;
 
         internal MonoBehaviour m_Owner;
         internal string m_Name;
@@ -1184,7 +1163,6 @@ namespace UnityEngine
         internal int m_Wait;
         internal int m_Frame;
         internal double m_Until;
-        internal Coroutine m_WaitFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
@@ -1224,21 +1202,6 @@ namespace UnityEngine
         }
 
         public static float timeScale { internal get; set; } = 1f;
-
-        internal static float time
-        {
-            get { return (float)s_Time; }
-        }
-
-        internal static float unscaledTime
-        {
-            get { return (float)s_UnscaledTime; }
-        }
-
-        internal static int frameCount
-        {
-            get { return s_FrameCount; }
-        }
 
         internal static void Advance()
         {

@@ -114,11 +114,6 @@ namespace UnityEngine
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
 
-        internal static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
-        }
-
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -327,15 +322,11 @@ namespace UnityEngine
 
     public struct Rect
     {
-        internal float x;
-        internal float y;
         private float m_Width;
         private float m_Height;
 
         public Rect(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
             m_Width = width;
             m_Height = height;
         }

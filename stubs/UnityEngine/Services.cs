@@ -98,16 +98,6 @@ namespace UnityEngine
             }
         }
 
-        internal static long? Best(string board)
-        {
-            long best;
-            if (s_Boards.TryGetValue(board, out best))
-            {
-                return best;
-            }
-            return null;
-        }
-
         internal static void Reset()
         {
             s_Boards.Clear();

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -8,8 +7,8 @@ using Xunit;
 
 /// <summary>
 /// The eagle ride (issue 7): a nest tile under a hero calls an eagle that carries both heroes up,
-/// and the piece a hero drops stretches. GlobalData draws from an unseeded Random, so the nests
-/// these tests need are planted on their tiles; the rides themselves run through the game.
+/// and the piece a hero drops stretches. The nests these tests need are planted on their tiles; the
+/// rides themselves run through the game.
 /// </summary>
 public class EagleTests
 {
@@ -36,24 +35,12 @@ public class EagleTests
         show.Invoke(Layout, new object[] { F<Dictionary<int, Transform>>("m_GridMap")[serial].localPosition, GridType.EagleNest, serial, 0, true });
     }
 
-    static void Swipe(Game game) => game.Run("touch began 375 300", "touch moved -6", "touch ended 375 300");
-
-    /// <summary>Runs frames until done holds; fails after max frames.</summary>
-    static void Until(Game game, Func<bool> done, int max = 3000)
-    {
-        for (int i = 0; !done(); i++)
-        {
-            Assert.True(i < max, "condition not reached in " + max + " frames");
-            game.Run("frames 1");
-        }
-    }
-
     /// <summary>Hero 0 jumps from its start tile 205 onto a nest planted on 405 and is caught.</summary>
     static Transform StartRide(Game game)
     {
         PlantNest(405);
-        Swipe(game);
-        Until(game, () => F<bool>("m_CatchEagle"));
+        game.Swipe("-6");
+        game.Until(() => F<bool>("m_CatchEagle"));
         return F<Transform>("m_CurEagle");
     }
 
@@ -71,7 +58,7 @@ public class EagleTests
         int score = F<int>("m_CurrentScore");
 
         // A feather falls, fades by 0.03 a frame and goes back to the pool at alpha 0.4.
-        Until(game, () => F<List<Transform>>("m_FeaTranList").Count > 0);
+        game.Until(() => F<List<Transform>>("m_FeaTranList").Count > 0);
         Transform feather = F<List<Transform>>("m_FeaTranList")[0];
         Image featherImg = feather.GetComponent<Image>();
         float alpha = featherImg.color.a;
@@ -79,13 +66,13 @@ public class EagleTests
         game.Run("frames 1");
         Assert.Equal(alpha - 0.03f, featherImg.color.a, 3);
         Assert.True(feather.localPosition.y < y);
-        Until(game, () => !feather.gameObject.activeSelf, 40);
+        game.Until(() => !feather.gameObject.activeSelf, 40);
         Assert.Contains(feather, F<List<Transform>>("m_FeaRecList"));
         Assert.DoesNotContain(feather, F<List<Transform>>("m_FeaTranList"));
 
         // Once the eagle has risen 480 a touch lands the heroes; its release on the hero is no tap
         // (a tap there would open the exchange confirm).
-        Until(game, () => F<bool>("m_CanLand"));
+        game.Until(() => F<bool>("m_CanLand"));
         Assert.True(Risen(eagle) >= 480f);
         Assert.True(F<int>("m_CurrentScore") > score);
         game.Run("touch began 375 300");
@@ -102,7 +89,7 @@ public class EagleTests
 
         // Let go, the eagle goes on through its states, falls and is recycled.
         List<EagleState> seen = new List<EagleState>();
-        Until(game, () =>
+        game.Until(() =>
         {
             List<EagleState> states = F<List<EagleState>>("m_EagleStateList");
             if (states.Count > 0 && (seen.Count == 0 || seen[seen.Count - 1] != states[0]))
@@ -117,7 +104,7 @@ public class EagleTests
         Assert.Equal(Quaternion.identity, eagle.localRotation);
 
         // Swipes work again.
-        Swipe(game);
+        game.Swipe("-6");
         Assert.True(F<bool>("m_HeroMoving"));
         Assert.DoesNotContain("[exception]", game.Output);
     }
@@ -126,11 +113,11 @@ public class EagleTests
     public void DroppedPieceStretchesThenSettlesBackToItsSize()
     {
         using Game game = Play();
-        Swipe(game);
+        game.Swipe("-6");
         Transform piece = F<Transform>("m_StrechClotheTran");
         Assert.Equal("205", piece.parent.name);
         List<float> scales = new List<float>();
-        Until(game, () =>
+        game.Until(() =>
         {
             scales.Add(piece.localScale.x);
             return F<Transform>("m_StrechClotheTran") == null;
@@ -152,16 +139,16 @@ public class EagleTests
         Assert.Equal("RotPoint0", Hero(0).parent.name);
         Assert.False(F<bool>("m_HeroMoving"));
 
-        Until(game, () => F<List<EagleState>>("m_EagleStateList")[0] == EagleState.Naked);
+        game.Until(() => F<List<EagleState>>("m_EagleStateList")[0] == EagleState.Naked);
         Assert.True(F<bool>("m_CanLand"));
         game.Run("touch began 375 300", "touch ended 375 300");
         Assert.True(F<bool>("m_CatchEagle"));
         Assert.Equal("RotPoint0", Hero(0).parent.name);
 
         // The falling eagle takes the heroes down with it: the cliff and the game over.
-        Until(game, () => F<List<EagleState>>("m_EagleStateList")[0] == EagleState.Fall);
+        game.Until(() => F<List<EagleState>>("m_EagleStateList")[0] == EagleState.Fall);
         Assert.Equal("HeroParent", Hero(0).parent.name);
-        Until(game, () => !eagle.gameObject.activeSelf);
+        game.Until(() => !eagle.gameObject.activeSelf);
         Assert.False(F<bool>("m_CatchEagle"));
         Assert.True(F<bool>("m_bRestart"));
         Assert.True(Game.Shown("Canvas/UI/GameOver"));
@@ -174,7 +161,7 @@ public class EagleTests
     {
         using Game game = Play();
         Transform eagle = StartRide(game);
-        Until(game, () => eagle.localScale.x < 0f);
+        game.Until(() => eagle.localScale.x < 0f);
         game.Run("send Canvas/UI RestartGame", "frames 1");
         Assert.Null(F<Transform>("m_CurEagle"));
         Assert.False(F<bool>("m_CatchEagle") || F<bool>("m_CanLand"));
@@ -190,7 +177,7 @@ public class EagleTests
 
         Assert.Same(eagle, StartRide(game));
         Assert.Equal("RotPoint0", Hero(0).parent.name);
-        Until(game, () => F<bool>("m_CanLand"));
+        game.Until(() => F<bool>("m_CanLand"));
         Assert.DoesNotContain("[exception]", game.Output);
     }
 
@@ -199,7 +186,7 @@ public class EagleTests
     {
         using Game game = Play();
         StartRide(game);
-        Until(game, () => F<bool>("m_CanLand"));
+        game.Until(() => F<bool>("m_CanLand"));
         foreach (int serial in new List<int>(F<Dictionary<int, Transform>>("m_GridMap").Keys))
         {
             PlantNest(serial);
@@ -216,7 +203,7 @@ public class EagleTests
         game.Run("touch ended 375 300");
         Assert.False(F<bool>("m_CatchEagle"));
         Assert.True(fallen.localPosition.y < y);
-        Until(game, () => !fallen.gameObject.activeSelf);
+        game.Until(() => !fallen.gameObject.activeSelf);
         Assert.DoesNotContain("[exception]", game.Output);
     }
 }

@@ -83,6 +83,21 @@ public sealed class Game : IDisposable
         FieldOf(type, name).SetValue(null, value);
     }
 
+    /// <summary>A swipe on the wall: one touch that moves by axis, over three frames.</summary>
+    public void Swipe(string axis) => Run("touch began 375 300", "touch moved " + axis, "touch ended 375 300");
+
+    /// <summary>Runs frames until done holds and returns how many ran; fails after max frames.</summary>
+    public int Until(Func<bool> done, int max = 3000)
+    {
+        int i = 0;
+        for (; !done(); i++)
+        {
+            Assert.True(i < max, "condition not reached in " + max + " frames");
+            Run("frames 1");
+        }
+        return i;
+    }
+
     /// <summary>Empties every tile, so that no landing picks up or calls an eagle.</summary>
     public static void Calm()
     {

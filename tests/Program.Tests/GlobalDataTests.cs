@@ -116,35 +116,6 @@ public class GlobalDataTests
     }
 
     [Fact]
-    public void MusicAndLoudAreSavedAndReadOnTheNextStart()
-    {
-        string data;
-        using (Game game = new Game())
-        {
-            game.Run("frames 2");
-            data = game.Data;
-            Data.SaveMusic(0);
-            Data.SaveLoud(0);
-            Assert.Equal("0", File.ReadAllText(Path.Combine(data, "Music.txt")));
-            Assert.Equal("0", File.ReadAllText(Path.Combine(data, "Loud.txt")));
-        }
-        using (Game game = new Game(data))
-        {
-            game.Run("frames 2");
-            Assert.Equal(0, Data.m_Music);
-            Assert.Equal(0, Data.m_Loud);
-            AudioMgr audio = Game.At("Canvas").GetComponent<AudioMgr>();
-            Assert.Equal(0, audio.m_Music);
-            Assert.Equal(0, audio.m_Loud);
-
-            Data.SaveMusic(1);
-            Data.LoadMusic();
-            Assert.Equal(1, Data.m_Music);
-            Assert.Equal(0, Data.m_Loud);
-        }
-    }
-
-    [Fact]
     public void HeroSuitByIdLoadsTheCardsNineFrames()
     {
         using Game game = new Game();

@@ -1,5 +1,4 @@
 using MyNet;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -46,13 +45,6 @@ public class HelperTests
         Helper.SetGlobalValue("Other", new Mars(MARSType.MARS_T_INT, 1));
         Assert.Null(Helper.GetGlobalEntity("Other"));
         Assert.Null(Helper.GetGlobalEntity("Nothing"));
-
-        // A scene reload keeps the core and its entities; the Gui then holds the new Canvas.
-        Gui first = Helper.GetGui();
-        SceneManager.LoadScene("main");
-        game.Run("frames 1");
-        Assert.Same(first, Helper.GetGlobalEntity("Gui"));
-        Assert.Same(Game.At("Canvas"), first.GetCanvasMgr());
     }
 
     [Fact]

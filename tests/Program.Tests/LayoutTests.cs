@@ -33,21 +33,12 @@ public class LayoutTests
         return Layout;
     }
 
-    static void Until(Game game, System.Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            game.Run("frames 1");
-        }
-    }
-
-    static void Drag(Game game, string axis) => game.Run("touch began " + Wall, "touch moved " + axis, "touch ended " + Wall);
-
-    static void Swipe(Game game, string axis)
+    // A swipe on an empty board, and the move settled.
+    static void Jump(Game game, string axis)
     {
         Game.Calm();
-        Drag(game, axis);
-        Until(game, () => Idle);
+        game.Swipe(axis);
+        game.Until(() => Idle);
     }
 
     // A dialog button pressed by a touch: LayoutCtrl skips that touch's release.
@@ -62,9 +53,9 @@ public class LayoutTests
     // The heroes stand one row and one column apart.
     static void Neighbours() => Assert.Equal((1, 1), (System.Math.Abs(Serial(0) / 100 - Serial(1) / 100), System.Math.Abs(Serial(0) % 100 - Serial(1) % 100)));
 
-    static void Strip(int hero, bool chestHair = true)
+    static void Strip(int hero)
     {
-        Game.SetField(Layout, "m_bHero" + hero + "ChestHair", chestHair && Get<bool>("m_bHero" + hero + "ChestHair"));
+        Game.SetField(Layout, "m_bHero" + hero + "ChestHair", false);
         for (int i = 0; i < 5; i++)
         {
             Get<List<int>>("m_Hero" + hero + "_" + i + "List").Clear();
@@ -89,20 +80,20 @@ public class LayoutTests
 
         // A short move is a tap, not a jump.
         Game.Calm();
-        Drag(game, "-2");
+        game.Swipe("-2");
         game.Run("frames 30");
         Assert.Equal(205, Serial(0));
 
         // A swipe to the left: hero 0 jumps two rows on a shadowed Bezier curve, hero 1 swings.
         Game.Calm();
-        Drag(game, "-6");
+        game.Swipe("-6");
         Assert.Equal(405, Serial(0));
         Assert.Equal(BezierEnum.ClockStraight, Moves[Hero(0)].BeziType);
         Assert.Same(shadow0, Moves[Hero(0)].ShadowTran);
         game.Run("frames 12");
         Assert.True(Hero(0).localScale.x > 1.05f);
         Assert.Equal("Left3", Sprite(Hero(1)));
-        Until(game, () => Idle);
+        game.Until(() => Idle);
         Assert.Equal(Tile(405), Hero(0).localPosition);
         Assert.Equal(Tile(405) + new Vector3(1, -8, 0), shadow0.localPosition);
         Assert.False(Ctrl0);
@@ -115,7 +106,7 @@ public class LayoutTests
         {
             int hero = Ctrl0 ? 0 : 1;
             int serial = Serial(hero);
-            Swipe(game, "6");
+            Jump(game, "6");
             Assert.Equal(LayoutType.LeftBehind, Get<LayoutType>("m_LayoutType"));
             Assert.Equal(hero == 1, Ctrl0);
             Assert.True(Serial(hero) >= serial + 200);
@@ -126,7 +117,7 @@ public class LayoutTests
         // each new row adds 2 (the first swipe also shows the row that the right swipes held back).
         for (int i = 0, score = 0; i < 16; i++, score = layout.m_CurrentScore)
         {
-            Swipe(game, i % 2 == 0 ? "-6" : "6");
+            Jump(game, i % 2 == 0 ? "-6" : "6");
             Neighbours();
             Assert.True(i == 0 || layout.m_CurrentScore == score + 2);
         }
@@ -135,7 +126,7 @@ public class LayoutTests
         Assert.Equal(42, layout.m_CurrentScore);
         Assert.Contains(1800, Get<Dictionary<int, Transform>>("m_GridMap").Keys);
         layout.m_CurrentScore = 48;
-        Swipe(game, "-6");
+        Jump(game, "-6");
         Assert.InRange(layout.m_CurrentScore, 50, 52);
         Assert.True(Game.Shown(Grid + "/Milestone/Text"));
         Assert.Equal("50m", TextAt(Grid + "/Milestone/Text"));
@@ -154,54 +145,30 @@ public class LayoutTests
         typeof(LayoutCtrl).GetMethod("ShowNewItems", BindingFlags.Instance | BindingFlags.NonPublic)
             .Invoke(layout, new object[] { Tile(405), GridType.Clothes, 405, 511, false });
         Types[405] = GridType.Clothes;
-        Drag(game, "-6");
+        game.Swipe("-6");
         Assert.Equal(GridType.Clothes, Types[205]);
         Assert.True(Get<Dictionary<int, Image>>("m_ItemsMap")[205].transform.parent.gameObject.activeSelf);
         Assert.Equal("05", Counter(0));
-        Until(game, () => !Ctrl0);
+        game.Until(() => !Ctrl0);
         Assert.Equal("511", Sprite(Hero(0).GetChild(0)));
         Assert.Equal("06", Counter(0));
         Transform flying = Game.At("Canvas/UI/Clothes/0");
         Assert.True(flying.gameObject.activeSelf);
-        Until(game, () => !flying.gameObject.activeSelf);
+        game.Until(() => !flying.gameObject.activeSelf);
         Assert.Equal(Game.At("Canvas/UI/DestVec0").localPosition, flying.localPosition);
 
         // Hero 1 lands on a pack: its pieces fly out on curves, then on to the hero.
         Game.Calm();
         Types[506] = GridType.Pack;
-        Drag(game, "6");
-        Until(game, () => !Get<bool>("m_HeroMoving"));
+        game.Swipe("6");
+        game.Until(() => !Get<bool>("m_HeroMoving"));
         Assert.Equal(506, Serial(1));
         int pieces = layout.HERO1NUM - 5;
         Assert.InRange(pieces, 1, 5);
         Assert.Equal(pieces, Moves.Values.Count(m => m.BeziType >= BezierEnum.HeroGetClothe0));
         Assert.Equal(layout.HERO1NUM.ToString("00"), Counter(1));
-        Until(game, () => !flying.gameObject.activeSelf);
+        game.Until(() => !flying.gameObject.activeSelf);
         Assert.Equal(Game.At("Canvas/UI/DestVec1").localPosition, flying.localPosition);
-    }
-
-    [Fact]
-    public void ABareHeroGetsTheWatchPanelThenTheGameOverOnceTheAdWasUsed()
-    {
-        using Game game = new Game();
-        LayoutCtrl layout = Play(game);
-
-        // With no pieces left the chest hair drops, and the bare landing offers the ad.
-        Strip(0);
-        Swipe(game, "-6");
-        Assert.False(Get<bool>("m_bHero0ChestHair"));
-        Assert.True(Game.Shown("Canvas/UI/Watch"));
-        Assert.False(Game.Shown("Canvas/UI/GameOver"));
-
-        // The ad dresses both heroes; bare again, hero 0's next landing ends the run.
-        game.Run("send Canvas/UI ShowVideo", "frames 1");
-        Press(game, "PressOK");
-        Assert.True(layout.m_AlreadyPlay);
-        Swipe(game, "6");
-        Strip(0);
-        Swipe(game, "-6");
-        Assert.True(Game.Shown("Canvas/UI/GameOver"));
-        Assert.True(Get<bool>("m_bRestart"));
     }
 
     [Fact]
@@ -217,7 +184,7 @@ public class LayoutTests
         game.Run("send Canvas/Confirm PressYes");
         Assert.Equal(BezierEnum.LeftUpEx, Moves[Hero(0)].BeziType);
         Assert.Equal(BezierEnum.LeftDownEx, Moves[Hero(1)].BeziType);
-        Until(game, () => Moves.Count == 0 && Idle);
+        game.Until(() => Moves.Count == 0 && Idle);
         Assert.Equal(new[] { Tile(306), Tile(205) }, new[] { Hero(0).localPosition, Hero(1).localPosition });
         Assert.False(Ctrl0);
 
@@ -234,10 +201,10 @@ public class LayoutTests
         using Game game = new Game();
         LayoutCtrl layout = Play(game);
         float rootY = layout.transform.localPosition.y;
-        Swipe(game, "-6");
+        Jump(game, "-6");
         game.Run("trigger " + Grid + "/HeroParent/1 " + Grid + "/Snake");
         Assert.True(Game.Shown("Canvas/UI/GameOver"));
-        Swipe(game, "6");
+        Jump(game, "6");
         Assert.Equal(306, Serial(1));
 
         foreach (string restart in new[] { "RestartGame", "Restart" })
@@ -255,7 +222,7 @@ public class LayoutTests
                 Get<Dictionary<int, Transform>>("m_GridMap").Keys.OrderBy(k => k));
             Assert.Equal(216, Game.At(Grid + "/Back").m_Children.Count(t => t.gameObject.activeSelf));
 
-            Swipe(game, "-6");
+            Jump(game, "-6");
             Assert.Equal(405, Serial(0));
             Assert.Equal(2, layout.m_CurrentScore);
         }
@@ -277,11 +244,11 @@ public class LayoutTests
         int start = game.Output.Length;
         for (int i = 0; i < 5 && layout.GetLastWordsID() == 0; i++)
         {
-            Swipe(game, i % 2 == 0 ? "-6" : "6");
+            Jump(game, i % 2 == 0 ? "-6" : "6");
         }
         Assert.Equal(1, layout.GetLastWordsID());
         Assert.Equal(new[] { "Last words 0 CHS from 0: []" }, Requests(game.Output.Substring(start)));
-        Until(game, () => Requests(game.Output.Substring(start)).Length > 1);
+        game.Until(() => Requests(game.Output.Substring(start)).Length > 1);
         Assert.Equal("Last words 1 CHS from 10: []", Requests(game.Output.Substring(start))[1]);
     }
 
@@ -292,12 +259,12 @@ public class LayoutTests
         Play(game);
         Assert.True(Game.Shown(Grid + "/Tips"));
         Game.SetField(Layout, "m_TipsShowing", true);
-        Swipe(game, "-6");
+        Jump(game, "-6");
         Assert.Equal(205, Serial(0));
 
         game.Run("send " + Grid + " PressTipsBtn");
         Assert.False(Game.Shown(Grid + "/Tips"));
-        Swipe(game, "-6");
+        Jump(game, "-6");
         Assert.Equal(405, Serial(0));
     }
 
@@ -312,7 +279,7 @@ public class LayoutTests
             // Hero 1 is idle, then hero 0 after a jump to the right, which mirrors the sway.
             if (i == 5)
             {
-                Swipe(game, "6");
+                Jump(game, "6");
             }
             game.Run("send " + Grid + " HeroAnimatingWhenHorizontal " + i % 5);
             Assert.Equal(poses[i < 5 ? i : 9 - i], Sprite(Hero(i < 5 ? 1 : 0)));
@@ -328,22 +295,22 @@ public class LayoutTests
         // Left jumps alternate heroes and walk both to column 0.
         for (int i = 0; i < 7; i++)
         {
-            Swipe(game, "-6");
+            Jump(game, "-6");
         }
         Assert.Equal(new[] { 801, 900 }, new[] { Serial(0), Serial(1) });
         Assert.True(Idle);
         Assert.Equal(Lan("BorderAlert"), TextAt(Tip));
-        Swipe(game, "6");
+        Jump(game, "6");
         Assert.Equal(1001, Serial(0));
         // Right jumps walk the pair, one column a jump, to the last column, through LeftBehind.
         for (int i = 0; i < 10; i++)
         {
-            Swipe(game, "6");
+            Jump(game, "6");
             Neighbours();
         }
         Assert.Equal(new[] { 2011, 1910 }, new[] { Serial(0), Serial(1) });
         Assert.False(Game.Shown("Canvas/Confirm/Tip"));
-        Swipe(game, "6");
+        Jump(game, "6");
         Assert.Equal(new[] { 2011, 1910 }, new[] { Serial(0), Serial(1) });
         Assert.True(Game.Shown("Canvas/Confirm/Tip"));
     }
@@ -364,7 +331,7 @@ public class LayoutTests
         // tap is swallowed (m_DealBug); the first touch only ends the dialog press.
         Tap(game, Hero(0));
         game.Run("send Canvas/Confirm PressYes");
-        Until(game, () => Moves.Count == 0 && Idle);
+        game.Until(() => Moves.Count == 0 && Idle);
         game.Run("send Canvas/UI RestartGame", "frames 1");
         Game.Calm();
         Tap(game, Hero(0));
@@ -374,8 +341,8 @@ public class LayoutTests
         Assert.True(Game.Shown("Canvas/Confirm/Dialog"));
         Press(game, "PressNo");
 
-        Strip(0, false);
-        Strip(1, false);
+        Strip(0);
+        Strip(1);
         Tap(game, Hero(0));
         Assert.False(Game.Shown("Canvas/Confirm/Dialog"));
         Assert.Equal(Lan("NoCloth"), TextAt(Tip));
@@ -388,13 +355,13 @@ public class LayoutTests
         Play(game);
         Transform hero0 = Hero(0);
         Game.Calm();
-        Drag(game, "-6");
+        game.Swipe("-6");
         game.Run("frames 10", "send Canvas/UI Restart", "frames 1");
         Assert.Empty(Moves);
         Assert.True(Idle);
         Assert.Equal(Vector3.one, hero0.localScale);
         Assert.Equal(Tile(205), hero0.localPosition);
-        Swipe(game, "-6");
+        Jump(game, "-6");
         Assert.Equal(Tile(405), hero0.localPosition);
     }
 }

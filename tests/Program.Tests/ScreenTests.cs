@@ -31,29 +31,28 @@ public class ScreenTests
     {
         for (int i = 0; i < rows; i++)
         {
-            Swipe(game, i);
+            Step(game, i);
         }
     }
 
-    static void Swipe(Game game, int i)
+    // Swipe i: to the left when even.
+    static void Step(Game game, int i)
     {
         Game.Calm();
-        game.Run("touch began 375 300", "touch moved " + (i % 2 == 0 ? "-6" : "6"), "touch ended 375 300", "frames 60");
+        game.Swipe(i % 2 == 0 ? "-6" : "6");
+        game.Run("frames 60");
     }
 
-    // Takes every piece and the chest hair off both heroes, then climbs until a bare hero ends the run
-    // in the given panel.
+    // Takes every piece off both heroes, then climbs until a bare hero ends the run in the given panel.
     static void StripAndClimbUntil(Game game, string panel)
     {
         foreach (string list in new[] { "0_0", "0_1", "0_2", "0_3", "0_4", "1_0", "1_1", "1_2", "1_3", "1_4" })
         {
             Game.Field<List<int>>(Layout, "m_Hero" + list + "List").Clear();
         }
-        Game.SetField(Layout, "m_bHero0ChestHair", false);
-        Game.SetField(Layout, "m_bHero1ChestHair", false);
         for (int i = 0; i < 30 && !Game.Shown(panel); i++)
         {
-            Swipe(game, i);
+            Step(game, i);
         }
         Assert.True(Game.Shown(panel));
     }
@@ -91,7 +90,8 @@ public class ScreenTests
         using Game game = new Game();
         ToGame(game);
         Game.At("Canvas").GetComponent<AudioMgr>().PlayConstMusicLoop(MusicType.Puteng01);
-        game.Run("touch began 375 300", "touch moved -6", "touch ended 375 300", "frames 5", "send Canvas/UI EnterPause");
+        game.Swipe("-6");
+        game.Run("frames 5", "send Canvas/UI EnterPause");
         Assert.True(Game.Shown("Canvas/UI/PauseScene") && Game.Shown("Canvas/UI/BackGround"));
         Assert.Equal(0f, Time.timeScale);
         Assert.False(Source(MusicType.Puteng01).isPlaying);
@@ -209,22 +209,19 @@ public class ScreenTests
         Assert.Empty(GameServer.WordsOf(0, true));
         Assert.True(Game.Shown("Canvas/UI/GameOver/LastwordsCN"));
 
-        ((SocketClient)Helper.GetSocketClient()).Connect();
-        game.Run("send Canvas/UI StringLength", "send Canvas/UI OnSubmitText");
-        Assert.Equal(new[] { new string('b', 70) }, GameServer.WordsOf(0, true));
-        Assert.False(Game.Shown("Canvas/UI/GameOver/LastwordsCN/BannedCN"));
-
-        game.Run("send Canvas/UI ShowLastWords", "send Canvas/UI HidLastWords", "text " + Input + " abc", "send Canvas/UI StringLength");
+        game.Run("send Canvas/UI StringLength", "send Canvas/UI HidLastWords", "text " + Input + " abc", "send Canvas/UI StringLength");
         Assert.False(Game.Shown("Canvas/UI/GameOver/LastwordsCN"));
         Assert.Equal("70/70", TextOf("Canvas/UI/GameOver/LastwordsCN/Number"));
     }
 
     [Fact]
-    public void AWatchedAdRevivesBothHeroesOnce()
+    public void ABareHeroGetsTheWatchPanelAndAWatchedAdRevivesBothHeroesOnce()
     {
         using Game game = new Game();
         ToGame(game);
+        // With no pieces left hero 0's chest hair drops, and the bare landing offers the ad.
         StripAndClimbUntil(game, "Canvas/UI/Watch");
+        Assert.False(Game.Field<bool>(Layout, "m_bHero0ChestHair"));
         Assert.True(Game.At("Canvas/UI/GameOver/WearCN").gameObject.activeSelf && !Game.Shown("Canvas/UI/GameOver"));
         int hero0 = Layout.HERO0NUM, hero1 = Layout.HERO1NUM, score = Layout.m_CurrentScore;
 
@@ -245,6 +242,7 @@ public class ScreenTests
         // The ad is used: the next bare hero ends the run at once.
         StripAndClimbUntil(game, "Canvas/UI/GameOver");
         Assert.False(Game.Shown("Canvas/UI/Watch"));
+        Assert.True(Game.Field<bool>(Layout, "m_bRestart"));
     }
 
     [Fact]

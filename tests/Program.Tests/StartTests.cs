@@ -16,6 +16,8 @@ public class StartTests
         string root = "Canvas/Start/" + background + "/";
         Assert.True(Game.Shown(root + "TitleCN") && Game.Shown(root + "StartCN"));
         Assert.False(Game.Shown(root + "TitleEN") || Game.Shown(root + "StartEN"));
+        Assert.True(Game.At(root + "StartCN").GetComponent<Button>().enabled);
+        Assert.False(Game.At(root + "StartEN").GetComponent<Button>().enabled);
 
         // The start button is opaque for 0.6 s, then transparent for 0.4 s, over and over.
         Image start = Game.At(root + "StartCN").GetComponent<Image>();

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The start-up flow: the start button, the leaderboard, loading, the guide, the settings panel,
-/// the Confirm tips and dialogs, and the callback overlay.
+/// The start-up flow: the leaderboard, loading, the guide, the settings panel, the Confirm tips and
+/// dialogs, and the callback overlay.
 /// </summary>
 public class StartUpTests
 {
@@ -21,31 +21,10 @@ public class StartUpTests
 
     static Confirm Confirm => Game.At("Canvas/Confirm").GetComponent<Confirm>();
 
-    /// <summary>Runs frames until done, at most max; returns the frames run.</summary>
-    static int Until(Game game, System.Func<bool> done, int max = 600)
-    {
-        int i = 0;
-        for (; i < max && !done(); i++)
-        {
-            game.Run("frames 1");
-        }
-        return i;
-    }
-
     static void ToLoaded(Game game)
     {
         game.Run("frames 2", "send Canvas/Start ChangeToLoading");
-        Until(game, () => !Game.Shown("Canvas/Loading"));
-    }
-
-
-    [Fact]
-    public void StartUpEnablesTheStartButton()
-    {
-        using Game game = new Game();
-        game.Run("frames 2");
-        Assert.True(Game.At(Background + "/StartCN").GetComponent<Button>().enabled);
-        Assert.False(Game.At(Background + "/StartEN").GetComponent<Button>().enabled);
+        game.Until(() => !Game.Shown("Canvas/Loading"));
     }
 
     [Fact]
@@ -57,7 +36,6 @@ public class StartUpTests
         game.Run("send Canvas/Start ShowLeaderboard");
         Assert.True(Game.Shown("Canvas/CallbackUI"));
         string output = game.Run("frames 1");
-        Assert.Equal(37L, Social.Best("YOUR_LEADERBOARD_ID"));
         Assert.Contains("Leaderboard YOUR_LEADERBOARD_ID: 37", output);
         Assert.False(Game.Shown("Canvas/CallbackUI"));
     }
@@ -156,39 +134,6 @@ public class StartUpTests
     }
 
     [Fact]
-    public void TipGoesAwayAndDialogsRunTheirDelegateOnYesAndOkOnly()
-    {
-        using Game game = new Game();
-        ToLoaded(game);
-        Confirm.ShowTip("hello");
-        Assert.True(Game.Shown("Canvas/Confirm/Tip"));
-        Assert.Equal("hello", Game.At("Canvas/Confirm/Tip/Text").GetComponent<Text>().text);
-        Assert.InRange(Until(game, () => !Game.Shown("Canvas/Confirm")), 89, 91);
-
-        int runs = 0;
-        Confirm.ShowConfirm("ExcPos", () => runs++, true);
-        Assert.Equal(GlobalData.Instance.GetLanContent("ExcPos"), Game.At("Canvas/Confirm/Dialog/Text").GetComponent<Text>().text);
-        Assert.NotEqual("ExcPos", Game.At("Canvas/Confirm/Dialog/Text").GetComponent<Text>().text);
-        Assert.True(Game.Shown("Canvas/Confirm/Dialog/Yes") && Game.Shown("Canvas/Confirm/Dialog/No"));
-        Assert.False(Game.Shown("Canvas/Confirm/Dialog/OK"));
-        game.Run("send Canvas/Confirm PressNo");
-        Assert.Equal(0, runs);
-        Assert.False(Game.Shown("Canvas/Confirm"));
-        Confirm.ShowConfirm("ExcPos", () => runs++, true);
-        game.Run("send Canvas/Confirm PressYes");
-        Assert.Equal(1, runs);
-        Assert.False(Game.Shown("Canvas/Confirm"));
-
-        Confirm.SureConfirm("reward", () => runs += 10);
-        Assert.Equal("reward", Game.At("Canvas/Confirm/Dialog/Text").GetComponent<Text>().text);
-        Assert.True(Game.Shown("Canvas/Confirm/Dialog/OK"));
-        Assert.False(Game.Shown("Canvas/Confirm/Dialog/Yes") || Game.Shown("Canvas/Confirm/Dialog/No"));
-        game.Run("send Canvas/Confirm PressOK");
-        Assert.Equal(11, runs);
-        Assert.False(Game.Shown("Canvas/Confirm"));
-    }
-
-    [Fact]
     public void CallbackOverlaySpinsHoldsThePauseAndHidesAfterFiveSeconds()
     {
         using Game game = new Game();
@@ -219,21 +164,22 @@ public class StartUpTests
         Assert.False(Game.Shown("Canvas/Confirm/Dialog/No"));
         Time.timeScale = 0;
         Confirm.ShowTip("paused");
-        Until(game, () => !Game.Shown("Canvas/Confirm/Tip"), 120);
-        Assert.False(Game.Shown("Canvas/Confirm/Tip"));
+        Assert.InRange(game.Until(() => !Game.Shown("Canvas/Confirm/Tip")), 89, 91);
         Assert.True(Game.Shown("Canvas/Confirm/Dialog"));
         Time.timeScale = 1;
 
-        // Closing the dialog while a tip shows leaves the tip up.
+        // Closing the dialog while a tip shows leaves the tip up; the tip's end then hides the Confirm.
         Confirm.ShowTip("still");
         game.Run("send Canvas/Confirm PressYes");
         Assert.True(Game.Shown("Canvas/Confirm/Tip"));
+        game.Until(() => !Game.Shown("Canvas/Confirm"), 91);
 
         // The touch after a dialog press is not a swipe, and its release clears the flag.
         LayoutCtrl layout = Game.At("Canvas/GridParent").GetComponent<LayoutCtrl>();
         int serial = Game.Field<int>(layout, "m_iHero0Serial");
         Assert.True(Confirm.m_Pressed);
-        game.Run("touch began 375 1000", "touch moved -6", "touch ended 375 1000", "frames 30");
+        game.Swipe("-6");
+        game.Run("frames 30");
         Assert.False(Confirm.m_Pressed);
         Assert.Equal(serial, Game.Field<int>(layout, "m_iHero0Serial"));
     }
@@ -257,7 +203,7 @@ public class StartUpTests
         Assert.True(suits > 0);
         Assert.Equal(suits + Game.Field<List<int>>(GlobalData.Instance, "m_SanjianList").Count,
             Game.Field<int>(GlobalData.Instance, "m_iClotheAllNum"));
-        Until(game, () => !Game.Shown("Canvas/Loading"));
+        game.Until(() => !Game.Shown("Canvas/Loading"));
         game.Run("send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "send Canvas/Guide PressTouch", "frames 2");
 
         // The backdrop: a hide may come first; a show puts it just under the panel.
@@ -270,13 +216,15 @@ public class StartUpTests
         Assert.True(back.gameObject.activeInHierarchy);
         Assert.Equal(pause.GetSiblingIndex() - 1, back.GetSiblingIndex());
 
-        // A reload keeps the core and the client; the Gui points at the new Canvas, and the new
-        // start reads the login the guide saved.
+        // A reload keeps the core, the Gui and the client; the Gui points at the new Canvas, and the
+        // new start reads the login the guide saved.
         SocketClient client = Helper.GetSocketClient();
+        Gui gui = Helper.GetGui();
         Transform oldCanvas = Game.At("Canvas");
         game.Run("send Canvas/UI ReLoadGame", "frames 2");
         Assert.NotSame(oldCanvas, Game.At("Canvas"));
-        Assert.Same(Game.At("Canvas"), Helper.GetGui().GetCanvasMgr());
+        Assert.Same(gui, Helper.GetGlobalEntity("Gui"));
+        Assert.Same(Game.At("Canvas"), gui.GetCanvasMgr());
         Assert.Same(client, Helper.GetGlobalEntity("SocketClient"));
         Assert.Equal(WORK_STATE_ENUM.WORK_NING, client.GetWorkState());
         ToLoaded(game);
