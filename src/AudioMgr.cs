@@ -124,9 +124,9 @@ public class AudioMgr : MonoBehaviour
                 if (fTime <= 0)
                 {
                     m_DyReSourceList.Add(temp);
-                    // Removing during an index loop shifts later entries down, so the entry after
-                    // a removed one is skipped until the next pass.
+                    // Removing shifts later entries down, so the same index is read again.
                     m_DyUsingSourceMap.Remove(temp);
+                    i--;
                 }
                 else
                 {
@@ -147,9 +147,9 @@ public class AudioMgr : MonoBehaviour
 
     public void RevertConstCurrentMusic()
     {
-        if (m_ConstSourceMap.ContainsKey(MusicType.MainBack))
+        // MainBack is the music track, so it restarts only while m_Music is on.
+        if (m_Music == 1 && m_ConstSourceMap.ContainsKey(MusicType.MainBack))
         {
-            // Restarts MainBack without checking m_Loud or m_Music.
             m_ConstSourceMap[MusicType.MainBack].Play();
             m_ConstSourceMap[MusicType.MainBack].loop = true;
         }

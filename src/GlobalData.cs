@@ -234,7 +234,7 @@ public class GlobalData
             int iFirSerial = GetRanInt(1, m_SuitListAll.Count + 1);
             iSerial = iFirSerial * 100;
             //组件如10571 存在57的位置上，可以是任意一种卡片
-            iSerial = iSerial + m_SuitListAll[iFirSerial - 1][GetRanInt(1, m_SuitListAll[iFirSerial - 1].Count)] * 10
+            iSerial = iSerial + m_SuitListAll[iFirSerial - 1][GetRanInt(0, m_SuitListAll[iFirSerial - 1].Count)] * 10
                 + 1;
             return iSerial;
         }

@@ -209,12 +209,10 @@ public partial class LayoutCtrl : MonoBehaviour
                 m_PassTime -= m_NestOffset;
                 for (int i = 0; i < m_EagleNestDic.Count; ++i)
                 {
-                    // Returns from the whole method, not just this loop: once any nest key has
-                    // left m_ItemsMap, the rest of the nests skip this tick and m_PassTime has
-                    // already been reduced.
+                    // A nest whose key has left m_ItemsMap is skipped; the rest still animate.
                     if (!m_ItemsMap.ContainsKey(m_EagleNestDic.ElementAt(i).Key))
                     {
-                        return;
+                        continue;
                     }
                     Image nestImg = m_ItemsMap[m_EagleNestDic.ElementAt(i).Key];
                     bool changeEmpty = m_EagleNestDic.ElementAt(i).Value;

@@ -520,25 +520,27 @@ public partial class LayoutCtrl : MonoBehaviour
 
                 if (m_fMovingSpeedX != 0)
                 {
-                    // The sideways travel is clamped at ±120 the same way. With speed < 0 and
-                    // m_HorizontalLength at -110, the step is -(−110+120) = -10, which lands
-                    // exactly at -120.
+                    // The sideways travel is clamped at ±120, and the tracked length stops there
+                    // too. With speed < 0 and m_HorizontalLength at -110, the step is
+                    // -(−110+120) = -10, which lands exactly at -120.
                     if (Mathf.Abs(m_HorizontalLength) + Mathf.Abs(m_fMovingSpeedX * Time.deltaTime) < 120)
                     {
                         base.transform.localPosition += new Vector3(m_fMovingSpeedX * Time.deltaTime, 0, 0);
+                        m_HorizontalLength += m_fMovingSpeedX * Time.deltaTime;
                     }
                     else
                     {
                         if (m_fMovingSpeedX < 0)
                         {
                             base.transform.localPosition += new Vector3(-(m_HorizontalLength + 120), 0, 0);
+                            m_HorizontalLength = -120;
                         }
                         else
                         {
                             base.transform.localPosition += new Vector3(120 - m_HorizontalLength, 0, 0);
+                            m_HorizontalLength = 120;
                         }
                     }
-                    m_HorizontalLength += m_fMovingSpeedX * Time.deltaTime;
                 }
             }
             else

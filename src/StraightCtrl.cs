@@ -87,9 +87,9 @@ public class StraightCtrl : MonoBehaviour
 				{
 					tran.localPosition = task.DestVec;
 					tran.gameObject.SetActive(false);
-					// Removing shrinks the map while i still advances, so the next entry is
-					// skipped until the following frame.
+					// Removing shifts later entries down, so the same index is read again.
 					m_StaightTaskMap.Remove(tran);
+					--i;
 				}
 				
 			}

@@ -327,33 +327,40 @@ public class UICtrl : MonoBehaviour
 		Vungle.init(m_VungleID, "Test_iOS", string.Empty);  	// Android:(appID) or iOS: (appID, accountID, siteID)
 		Vungle.playAd (false, string.Empty, 6);
 		
-		// When no ad is available, this undoes what ShowVideo set: it hides the overlay and clears
-		// the pause flag.
-		Vungle.adPlayableEvent += (available) => {
-			if (available)
-			{
-				//Do Nothing
-			}
-			else
-			{
-				m_CallbackUI.gameObject.SetActive(false);
-				m_isPause = false;
-				m_Confirm.ShowTip(GlobalData.Instance.GetLanContent("No ads to play !"));
-			}
-		};
-		
-		// Unsubscribe first so that repeated presses never stack OnAdFinished, which would grant
-		// the reward more than once.
+		// Unsubscribe first so that repeated presses never stack OnAdPlayable or OnAdFinished; a
+		// stacked OnAdFinished would grant the reward more than once.
+		Vungle.adPlayableEvent -= OnAdPlayable;
+		Vungle.adPlayableEvent += OnAdPlayable;
 		Vungle.onAdFinishedEvent -= OnAdFinished;
 		Vungle.onAdFinishedEvent += OnAdFinished;
+	}
+	
+	/// <summary>
+	/// When no ad is available, this undoes what ShowVideo set: it hides the overlay and clears
+	/// the pause flag.
+	/// </summary>
+	void OnAdPlayable(bool available)
+	{
+		if (available)
+		{
+			//Do Nothing
+		}
+		else
+		{
+			m_CallbackUI.gameObject.SetActive(false);
+			m_isPause = false;
+			m_Confirm.ShowTip(GlobalData.Instance.GetLanContent("No ads to play !"));
+		}
 	}
     
 	/// <summary>
 	/// Only a completed view grants the reward. The watch panel is closed and the layout is marked
-	/// as already played. AdsAssistPanel runs only after the player confirms the dialog.
+	/// as already played. AdsAssistPanel runs only after the player confirms the dialog; a skipped
+	/// view resumes the game at once. Either way the waiting overlay goes.
 	/// </summary>
 	public void OnAdFinished(AdFinishedEventArgs onAdFinishEvent)
 	{
+		m_CallbackUI.gameObject.SetActive(false);
 		if (onAdFinishEvent.IsCompletedView)
 		{
 			m_AdFinish = AdsAssistPanel;
@@ -363,22 +370,25 @@ public class UICtrl : MonoBehaviour
 		}
 		else
 		{
+			m_isPause = false;
 			m_Confirm.ShowTip(GlobalData.Instance.GetLanContent("Skiped video, failed to get reward !"));
 		}
 	}
 	
 	/// <summary>
 	/// Unity Ads result. Finished grants the same reward as a completed Vungle view; Failed and
-	/// Skipped only show a tip.
+	/// Skipped resume the game and show a tip.
 	/// </summary>
 	public void HandleShowResult (ShowResult result)
 	{
 		switch (result)
 		{
 		case ShowResult.Failed:
+			m_isPause = false;
 			m_Confirm.ShowTip(GlobalData.Instance.GetLanContent("Palyed video failed !"));
 			break;
 		case ShowResult.Skipped:
+			m_isPause = false;
 			m_Confirm.ShowTip(GlobalData.Instance.GetLanContent("Skiped video, failed to get reward !"));
 			break;
 		case ShowResult.Finished:
@@ -479,7 +489,7 @@ public class UICtrl : MonoBehaviour
 			StartCoroutine(ScreenshotInside());
 		}
 		yield return new WaitForSeconds(0.5f);
-		// The overlay stays up until the share handler reports success or cancel.
+		// The overlay stays up until the share handler reports back.
 		m_CallbackUI.gameObject.SetActive(true);
 		
 		cn.sharesdk.unity3d.ShareContent content = new cn.sharesdk.unity3d.ShareContent ();
@@ -571,6 +581,7 @@ public class UICtrl : MonoBehaviour
 		else if (state == cn.sharesdk.unity3d.ResponseState.Fail)
 		{
 			MonoBehaviour.print("fail! throwable stack = " + result["stack"] + "; error msg = " + result["msg"]);
+			m_CallbackUI.gameObject.SetActive(false);
 		}
 		else if (state == cn.sharesdk.unity3d.ResponseState.Cancel)
 		{
@@ -671,6 +682,7 @@ public class UICtrl : MonoBehaviour
 		tex.Apply ();
 		
 		byte[] bytes = tex.EncodeToPNG ();
+		Destroy(tex);
 		File.WriteAllBytes(fileName2, bytes);
 		
 		for (int i=0; i<m_InputArr0.Length; i++)
@@ -762,9 +774,11 @@ public class UICtrl : MonoBehaviour
 		}
 		
 		// Stored from the field after masking, so the next edit searches for "***" when a name was
-		// masked.
-		m_Name0Before = m_InputArr0[m_iSerial].text;
-		m_Name1Before = m_InputArr1[m_iSerial].text;
+		// masked. A cleared field leaves the caption, and so the name before, as it was.
+		if (m_Hero0Str != string.Empty)
+			m_Name0Before = m_InputArr0[m_iSerial].text;
+		if (m_Hero1Str != string.Empty)
+			m_Name1Before = m_InputArr1[m_iSerial].text;
 	}
 	
 	

@@ -1,5 +1,6 @@
 // Stand-in for ShareSDK (cn.sharesdk.unity3d, the share service, not rebuilt), written for this project
-// from its callers in UICtrl.cs: a share succeeds on the next frame and answers with the content's fields.
+// from its callers in UICtrl.cs: a share answers on the next frame with the content's fields; it succeeds
+// unless a test sets another answer.
 using System.Collections;
 
 namespace cn.sharesdk.unity3d
@@ -66,6 +67,9 @@ namespace cn.sharesdk.unity3d
 
         private int m_ReqID;
 
+        // The answer to the next shares.
+        internal ResponseState Answer = ResponseState.Success;
+
         public EventHandler authHandler { internal get; set; }
         public EventHandler shareHandler { internal get; set; }
         public EventHandler showUserHandler { internal get; set; }
@@ -78,7 +82,7 @@ namespace cn.sharesdk.unity3d
             {
                 if (shareHandler != null)
                 {
-                    shareHandler(reqID, ResponseState.Success, platform, data);
+                    shareHandler(reqID, Answer, platform, data);
                 }
             });
             return reqID;

@@ -23,6 +23,7 @@ public class GlobalDataTests
         // 100000 + (i+1)*100 + card*10 + 1.
         HashSet<int> groups = new HashSet<int>();
         HashSet<int> sanjian = new HashSet<int>();
+        HashSet<int> cards = new HashSet<int>();
         for (int i = 0; i < 1000; i++)
         {
             int serial = Data.GetRanClothesSerial();
@@ -32,6 +33,7 @@ public class GlobalDataTests
                 Assert.InRange(serial / 100, 1, 9);
                 Assert.InRange(serial / 10 % 10, 1, 5);
                 groups.Add(serial / 100);
+                cards.Add(serial / 10 % 10);
             }
             else
             {
@@ -43,6 +45,7 @@ public class GlobalDataTests
         }
         Assert.Equal(9, groups.Count);
         Assert.Equal(5, sanjian.Count);
+        Assert.Equal(5, cards.Count);
 
         // A pack is a whole group, one of 1, 2, 3, 6, 7 and 9 (rows 0, 1, 2, 5, 6, 8).
         HashSet<int> packs = new HashSet<int>();
@@ -55,6 +58,13 @@ public class GlobalDataTests
             packs.Add(group);
         }
         Assert.Equal(new[] { 1, 2, 3, 6, 7, 9 }, packs.OrderBy(g => g));
+
+        // A group of one card draws that card.
+        File.WriteAllText(Path.Combine(game.Data, "SuitAll.txt"), "4&&-1&&-1&&-1&&-1");
+        File.WriteAllText(Path.Combine(game.Data, "Sanjian.txt"), "0&&1");
+        Data.LoadAllSuit();
+        Data.LoadAllSanjian();
+        Assert.Contains(141, Enumerable.Range(0, 20).Select(i => Data.GetRanClothesSerial()));
     }
 
     [Fact]

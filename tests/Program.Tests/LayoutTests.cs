@@ -106,7 +106,10 @@ public class LayoutTests
         {
             int hero = Ctrl0 ? 0 : 1;
             int serial = Serial(hero);
+            float x = layout.transform.localPosition.x;
             Jump(game, "6");
+            // Where the view pans, it pans 120 across while it glides 160 down, and stays there.
+            Assert.Contains(System.Math.Round(x - layout.transform.localPosition.x, 3), new[] { 0, 120.0 });
             Assert.Equal(LayoutType.LeftBehind, Get<LayoutType>("m_LayoutType"));
             Assert.Equal(hero == 1, Ctrl0);
             Assert.True(Serial(hero) >= serial + 200);

@@ -143,6 +143,10 @@ public class ScreenTests
         Assert.True(Source(MusicType.GameOver).isPlaying && !Source(MusicType.MainBack).isPlaying);
         Assert.True(Game.Shown("Canvas/UI/GameOver/LastwordsCN") && Game.Shown("Canvas/UI/GameOver/Connect/Conmit"));
         Assert.False(Game.Shown("Canvas/UI/GameOver/Connect/LastOver"));
+
+        // Music switched off in the pause at game over stays off after the restart.
+        game.Run("send Canvas/UI EnterPause", "send Canvas/UI PressMusic", "send Canvas/UI ExitPause", "send Canvas/UI RestartGame");
+        Assert.False(Source(MusicType.MainBack).isPlaying);
     }
 
     [Fact]
@@ -228,7 +232,7 @@ public class ScreenTests
         game.Run("send Canvas/UI ShowVideo");
         Assert.True(Game.Shown("Canvas/CallbackUI") && UI.m_isPause);
         game.Run("frames 1");
-        Assert.False(Game.Shown("Canvas/UI/Watch"));
+        Assert.False(Game.Shown("Canvas/UI/Watch") || Game.Shown("Canvas/CallbackUI"));
         Assert.True(Layout.m_AlreadyPlay && Game.Shown("Canvas/Confirm/Dialog/OK"));
         Assert.Equal(GlobalData.Instance.GetLanContent("Played video successfully, get ad reward !"), TextOf("Canvas/Confirm/Dialog/Text"));
         // The release of the touch that pressed OK, which LayoutCtrl swallows.
@@ -255,6 +259,7 @@ public class ScreenTests
         game.Run("send Canvas/UI ShowVideo", "frames 1");
         Assert.Equal(GlobalData.Instance.GetLanContent("Skiped video, failed to get reward !"), TextOf(TipText));
         Assert.True(Game.Shown("Canvas/UI/Watch") && !Layout.m_AlreadyPlay);
+        Assert.False(Game.Shown("Canvas/CallbackUI") || UI.m_isPause);
         Assert.False(Game.Shown("Canvas/Confirm/Dialog"));
 
         game.Run("send Canvas/UI ExitVideo", "frames 1");

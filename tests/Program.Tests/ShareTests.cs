@@ -79,6 +79,13 @@ public class ShareTests
             Assert.Equal(2, result.GetProperty("type").GetInt32());
         }
 
+        // A failed share takes the overlay away too.
+        Game.At("Canvas/UI").GetComponent<cn.sharesdk.unity3d.ShareSDK>().Answer = cn.sharesdk.unity3d.ResponseState.Fail;
+        game.Run("send Canvas/UI ShareToTwitter");
+        game.Until(() => Game.Shown("Canvas/CallbackUI"));
+        Assert.Contains("fail!", game.Run("frames 1"));
+        Assert.False(Game.Shown("Canvas/CallbackUI"));
+
         game.Run("send Canvas/UI ExitShare");
         Assert.True(Game.Shown(Over + "LastwordsCN"));
         Assert.False(Game.Shown(Over + "Share") || Game.Shown(Over + "ShareTextCN"));
@@ -174,6 +181,11 @@ public class ShareTests
         Assert.StartsWith("Joe", Caption(1));
         Assert.Contains("Eve", Caption(1));
         Assert.DoesNotContain("Adel", Caption(1));
+
+        // A cleared field keeps the caption's name, and the next name replaces it.
+        game.Run("text " + Inside + "Frame0/Hero0Name", "send Canvas/UI ForbidInputName 0",
+            "text " + Inside + "Frame0/Hero0Name Max", "send Canvas/UI ForbidInputName 0");
+        Assert.StartsWith("Max", Caption(1));
     }
 
     [Fact]
