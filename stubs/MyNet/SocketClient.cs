@@ -1,5 +1,5 @@
 // Stand-in for the network library's socket client (SocketClient, NetClient, WORK_STATE_ENUM), written
-// for this project from its callers in UICtrl.cs and LayoutCtrl.6.cs. There is no network: the client
+// for this project from its callers in UICtrl.cs and LayoutCtrl.ClothesAndGrid.cs. There is no network: the client
 // talks to the in-process game-server stand-in (GameServer.cs).
 
 public enum WORK_STATE_ENUM
