@@ -366,7 +366,7 @@ public class GlobalData
         m_SettingInfo.EagleAnimTime0 = float.Parse(strArray[0][12]);
         m_SettingInfo.EagleAnimTime1 = float.Parse(strArray[0][13]);
         m_SettingInfo.EagleAnimTime2 = float.Parse(strArray[0][14]);
-        m_SettingInfo.MirroFrame = int.Parse(strArray[0][15]);
+        m_SettingInfo.MirrorFrame = int.Parse(strArray[0][15]);
         m_SettingInfo.ShiftGridNum = int.Parse(strArray[0][16]);
         m_SettingInfo.FirstSpeed = float.Parse(strArray[0][17]);
         m_SettingInfo.SecondSpeed = float.Parse(strArray[0][18]);
@@ -741,7 +741,7 @@ public class SettingsInfo
     public float EagleAnimTime0;
     public float EagleAnimTime1;
     public float EagleAnimTime2;
-    public int MirroFrame;
+    public int MirrorFrame;
     public int ShiftGridNum;
     public float FirstSpeed;
     public float SecondSpeed;

@@ -23,7 +23,7 @@ public partial class LayoutCtrl : MonoBehaviour
                     // The dropped piece becomes a pickup on the hero's own tile, with its serial
                     // recorded so it can be collected again.
                     m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero1Serial] = m_Hero1_0List[0];
+                    m_GridClothesMap[m_iHero1Serial] = m_Hero1_0List[0];
                     m_Hero1_0List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero1Suit(SuitSerial.Shangyi);
@@ -32,7 +32,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero1Serial, m_Hero1_1List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero1Serial] = m_Hero1_1List[0];
+                    m_GridClothesMap[m_iHero1Serial] = m_Hero1_1List[0];
                     m_Hero1_1List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero1Suit(SuitSerial.Kuzi);
@@ -41,7 +41,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero1Serial, m_Hero1_2List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero1Serial] = m_Hero1_2List[0];
+                    m_GridClothesMap[m_iHero1Serial] = m_Hero1_2List[0];
                     m_Hero1_2List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero1Suit(SuitSerial.Toushi);
@@ -52,7 +52,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero1Serial, m_Hero1_1List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero1Serial] = m_Hero1_1List[0];
+                    m_GridClothesMap[m_iHero1Serial] = m_Hero1_1List[0];
                     m_Hero1_1List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero1Suit(SuitSerial.Kuzi);
@@ -61,7 +61,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero1Serial, m_Hero1_2List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero1Serial] = m_Hero1_2List[0];
+                    m_GridClothesMap[m_iHero1Serial] = m_Hero1_2List[0];
                     m_Hero1_2List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero1Suit(SuitSerial.Toushi);
@@ -70,7 +70,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero1Serial, m_Hero1_0List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero1Serial] = m_Hero1_0List[0];
+                    m_GridClothesMap[m_iHero1Serial] = m_Hero1_0List[0];
                     m_Hero1_0List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero1Suit(SuitSerial.Shangyi);
@@ -81,7 +81,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero1Serial, m_Hero1_2List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero1Serial] = m_Hero1_2List[0];
+                    m_GridClothesMap[m_iHero1Serial] = m_Hero1_2List[0];
                     m_Hero1_2List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero1Suit(SuitSerial.Toushi);
@@ -90,7 +90,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero1Serial, m_Hero1_0List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero1Serial] = m_Hero1_0List[0];
+                    m_GridClothesMap[m_iHero1Serial] = m_Hero1_0List[0];
                     m_Hero1_0List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero1Suit(SuitSerial.Shangyi);
@@ -99,7 +99,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero1Serial, m_Hero1_1List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero1Serial] = m_Hero1_1List[0];
+                    m_GridClothesMap[m_iHero1Serial] = m_Hero1_1List[0];
                     m_Hero1_1List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero1Suit(SuitSerial.Kuzi);
@@ -115,7 +115,7 @@ public partial class LayoutCtrl : MonoBehaviour
         {
             DropClothesFromHero(m_iHero1Serial, m_Hero1_3List[0], BackTran.localPosition);
             m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-            m_GridClotherMap[m_iHero1Serial] = m_Hero1_3List[0];
+            m_GridClothesMap[m_iHero1Serial] = m_Hero1_3List[0];
             m_Hero1_3List.RemoveAt(0);
             iDropNum++;
             ChangeHero1Suit(SuitSerial.Neiyi);
@@ -124,7 +124,7 @@ public partial class LayoutCtrl : MonoBehaviour
         {
             DropClothesFromHero(m_iHero1Serial, m_Hero1_4List[0], BackTran.localPosition);
             m_GridTypeMap[m_iHero1Serial] = GridType.Clothes;
-            m_GridClotherMap[m_iHero1Serial] = m_Hero1_4List[0];
+            m_GridClothesMap[m_iHero1Serial] = m_Hero1_4List[0];
             m_Hero1_4List.RemoveAt(0);
             // No counter increment is needed because this is the last check.
             ChangeHero1Suit(SuitSerial.Neiku);
@@ -147,7 +147,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero0Serial, m_Hero0_0List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero0Serial] = m_Hero0_0List[0];
+                    m_GridClothesMap[m_iHero0Serial] = m_Hero0_0List[0];
                     m_Hero0_0List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero0Suit(SuitSerial.Shangyi);
@@ -156,7 +156,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero0Serial, m_Hero0_1List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero0Serial] = m_Hero0_1List[0];
+                    m_GridClothesMap[m_iHero0Serial] = m_Hero0_1List[0];
                     m_Hero0_1List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero0Suit(SuitSerial.Kuzi);
@@ -165,7 +165,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero0Serial, m_Hero0_2List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero0Serial] = m_Hero0_2List[0];
+                    m_GridClothesMap[m_iHero0Serial] = m_Hero0_2List[0];
                     m_Hero0_2List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero0Suit(SuitSerial.Toushi);
@@ -176,7 +176,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero0Serial, m_Hero0_1List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero0Serial] = m_Hero0_1List[0];
+                    m_GridClothesMap[m_iHero0Serial] = m_Hero0_1List[0];
                     m_Hero0_1List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero0Suit(SuitSerial.Kuzi);
@@ -185,7 +185,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero0Serial, m_Hero0_2List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero0Serial] = m_Hero0_2List[0];
+                    m_GridClothesMap[m_iHero0Serial] = m_Hero0_2List[0];
                     m_Hero0_2List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero0Suit(SuitSerial.Toushi);
@@ -194,7 +194,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero0Serial, m_Hero0_0List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero0Serial] = m_Hero0_0List[0];
+                    m_GridClothesMap[m_iHero0Serial] = m_Hero0_0List[0];
                     m_Hero0_0List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero0Suit(SuitSerial.Shangyi);
@@ -205,7 +205,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero0Serial, m_Hero0_2List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero0Serial] = m_Hero0_2List[0];
+                    m_GridClothesMap[m_iHero0Serial] = m_Hero0_2List[0];
                     m_Hero0_2List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero0Suit(SuitSerial.Toushi);
@@ -214,7 +214,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero0Serial, m_Hero0_0List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero0Serial] = m_Hero0_0List[0];
+                    m_GridClothesMap[m_iHero0Serial] = m_Hero0_0List[0];
                     m_Hero0_0List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero0Suit(SuitSerial.Shangyi);
@@ -223,7 +223,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     DropClothesFromHero(m_iHero0Serial, m_Hero0_1List[0], BackTran.localPosition);
                     m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-                    m_GridClotherMap[m_iHero0Serial] = m_Hero0_1List[0];
+                    m_GridClothesMap[m_iHero0Serial] = m_Hero0_1List[0];
                     m_Hero0_1List.RemoveAt(0);
                     iDropNum++;
                     ChangeHero0Suit(SuitSerial.Kuzi);
@@ -238,7 +238,7 @@ public partial class LayoutCtrl : MonoBehaviour
         {
             DropClothesFromHero(m_iHero0Serial, m_Hero0_3List[0], BackTran.localPosition);
             m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-            m_GridClotherMap[m_iHero0Serial] = m_Hero0_3List[0];
+            m_GridClothesMap[m_iHero0Serial] = m_Hero0_3List[0];
             m_Hero0_3List.RemoveAt(0);
             iDropNum++;
             ChangeHero0Suit(SuitSerial.Neiyi);
@@ -248,7 +248,7 @@ public partial class LayoutCtrl : MonoBehaviour
         {
             DropClothesFromHero(m_iHero0Serial, m_Hero0_4List[0], BackTran.localPosition);
             m_GridTypeMap[m_iHero0Serial] = GridType.Clothes;
-            m_GridClotherMap[m_iHero0Serial] = m_Hero0_4List[0];
+            m_GridClothesMap[m_iHero0Serial] = m_Hero0_4List[0];
             m_Hero0_4List.RemoveAt(0);
             ChangeHero0Suit(SuitSerial.Neiku);
         }
@@ -276,12 +276,12 @@ public partial class LayoutCtrl : MonoBehaviour
             {
                 ShowGetCloEffect(m_iHero0Serial, true);
                 m_AudioMgr.PlayDynamicAudioByName(MusicType.BaJi);
-                if (m_GridClotherMap.ContainsKey(m_iHero0Serial))
+                if (m_GridClothesMap.ContainsKey(m_iHero0Serial))
                 {
-                    GetHero0Clothes(m_GridClotherMap[m_iHero0Serial]);
+                    GetHero0Clothes(m_GridClothesMap[m_iHero0Serial]);
                 }
            
-                RecyleItems(m_iHero0Serial);
+                RecycleItems(m_iHero0Serial);
             }
             else if (m_GridTypeMap[m_iHero0Serial] == GridType.Pack)
             {
@@ -308,14 +308,14 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     GetHero0Clothes(m_NewPackList[i]);
                 }
-                RecyleItems(m_iHero0Serial);
+                RecycleItems(m_iHero0Serial);
             }
             // This check is deliberately not an else branch; after a Clothes or Pack pickup the
             // tile type is unchanged, so it falls to the bare-hero check below.
             if (m_GridTypeMap[m_iHero0Serial] == GridType.EagleNest && m_EagleNestDic.ContainsKey(m_iHero0Serial))
             {
                 m_EagleNestDic[m_iHero0Serial] = false;
-                RecyleItems(m_iHero0Serial);
+                RecycleItems(m_iHero0Serial);
                 // With a caught eagle a bare hero ends the run: the first time offers an ad
                 // continue, after that only a restart.
                 if (m_CatchEagle && HERO0NUM <= 0 && !m_bHero0ChestHair)
@@ -380,12 +380,12 @@ public partial class LayoutCtrl : MonoBehaviour
             {
                 ShowGetCloEffect(m_iHero1Serial, false);
                 m_AudioMgr.PlayDynamicAudioByName(MusicType.BaJi);
-                if (m_GridClotherMap.ContainsKey(m_iHero1Serial))
+                if (m_GridClothesMap.ContainsKey(m_iHero1Serial))
                 {
-                    GetHero1Clothes(m_GridClotherMap[m_iHero1Serial]);
+                    GetHero1Clothes(m_GridClothesMap[m_iHero1Serial]);
                 }
 
-                RecyleItems(m_iHero1Serial);
+                RecycleItems(m_iHero1Serial);
             }
             else if (m_GridTypeMap[m_iHero1Serial] == GridType.Pack)
             {
@@ -410,12 +410,12 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     GetHero1Clothes(m_NewPackList[i]);
                 }
-                RecyleItems(m_iHero1Serial);
+                RecycleItems(m_iHero1Serial);
             }
             if (m_GridTypeMap[m_iHero1Serial] == GridType.EagleNest && m_EagleNestDic.ContainsKey(m_iHero1Serial))
             {
                 m_EagleNestDic[m_iHero1Serial] = false;
-                RecyleItems(m_iHero1Serial);
+                RecycleItems(m_iHero1Serial);
                 if (m_CatchEagle && HERO1NUM <= 0 && !m_bHero1ChestHair)
                 {
                     if (!m_AlreadyPlay)
@@ -484,7 +484,7 @@ public partial class LayoutCtrl : MonoBehaviour
         // Hides the item on the board, then plays a white-flash copy and a scaling copy of the
         // piece at the same spot, 135 units above the item's origin to match ShowNewItems.
         m_ItemsMap[GridID].transform.parent.gameObject.SetActive(false);
-        Sprite oriclo = GlobalData.Instance.GetHeroSuitByID(m_GridClotherMap[GridID]);
+        Sprite oriclo = GlobalData.Instance.GetHeroSuitByID(m_GridClothesMap[GridID]);
         Vector3 Ovec = m_ItemsMap[GridID].transform.parent.localPosition;
         m_WhiteImg.sprite = oriclo;
         m_WhiteImg.transform.localPosition = Ovec + new Vector3(0f, 135f, 0f);
@@ -502,7 +502,7 @@ public partial class LayoutCtrl : MonoBehaviour
         m_ScaleCloTran.gameObject.SetActive(true);
         m_GetCloTime = 0f;
 
-        m_UICtrl.ShowClothes(bHero0, m_GridMap[GridID].position, m_GridClotherMap[GridID]);
+        m_UICtrl.ShowClothes(bHero0, m_GridMap[GridID].position, m_GridClothesMap[GridID]);
         m_bGetting = true;
     }
 
@@ -512,8 +512,7 @@ public partial class LayoutCtrl : MonoBehaviour
         // Maps a clothing serial to its slot from the tens digit minus one, e.g. 235 -> 23 % 10 =
         // 3 -> 3 - 1 = 2 -> SuitSerial.Toushi; a tens digit of 0 or above 5 matches no case, so
         // the item is dropped silently but the count is still refreshed.
-        int iCloGrowID = (iSerial/10) % 10 - 1;
-        SuitSerial suit = (SuitSerial)iCloGrowID;
+        SuitSerial suit = (SuitSerial)((iSerial/10) % 10 - 1);
         switch (suit)
         {
             case SuitSerial.Shangyi:
@@ -547,8 +546,7 @@ public partial class LayoutCtrl : MonoBehaviour
     {
         // Same slot decoding as GetHero0Clothes: tens digit minus one, e.g. 142 -> 4 - 1 = 3 ->
         // SuitSerial.Neiyi.
-        int iCloGrowID = (iSerial / 10) % 10 - 1;
-        SuitSerial suit = (SuitSerial)iCloGrowID;
+        SuitSerial suit = (SuitSerial)((iSerial / 10) % 10 - 1);
         switch (suit)
         {
             case SuitSerial.Shangyi:
@@ -683,39 +681,39 @@ public partial class LayoutCtrl : MonoBehaviour
         // The serial of the oldest row still on screen: the row m_iLines behind the current line,
         // e.g. line 12 with 8 lines and 100 per row gives serial 400.
         m_iCurSerial = (m_iCurLine - m_iLines) * m_iMaxRowNum;
-        int iCurRan = 0;
+        int iNewSerial = 0;
         for (int i = 0; i < m_iRow; i++)
         {
             CloudRecycle(m_iCurSerial);
-            RecyleItems(m_iCurSerial);
+            RecycleItems(m_iCurSerial);
             RecycleNest(m_iCurSerial);
             Transform BackTran = m_GridMap[m_iCurSerial];
             BackTran.localPosition = new Vector3((m_StartX + i * m_iNorWidth), (m_StartY + m_iCurLine * m_iNorHeight), 0f);
             // New grid keys are line * m_iMaxRowNum + column, so each line owns a block of
             // m_iMaxRowNum keys and the old block is removed below.
-            iCurRan = m_iCurLine * m_iMaxRowNum + i;
-            GridType temptype = GetCurTypeByRan(iCurRan);
+            iNewSerial = m_iCurLine * m_iMaxRowNum + i;
+            GridType temptype = GetCurTypeByRan(iNewSerial);
             if (temptype != GridType.Empty)
             {
-                ShowNewItems(BackTran.localPosition, temptype, iCurRan);
+                ShowNewItems(BackTran.localPosition, temptype, iNewSerial);
             }
           
             // Old keys must be removed before the new ones are written, otherwise lookups by the
             // old serial would still find the reused tile.
             m_GridTypeMap.Remove(m_iCurSerial);
-            m_GridClotherMap.Remove(m_iCurSerial);
+            m_GridClothesMap.Remove(m_iCurSerial);
             m_GridMap.Remove(m_iCurSerial);
 
-            m_GridTypeMap[iCurRan] = temptype;
-            m_GridMap[iCurRan] = BackTran;
+            m_GridTypeMap[iNewSerial] = temptype;
+            m_GridMap[iNewSerial] = BackTran;
             // Reassigns the background sprite so a recycled tile does not keep the pattern it had
             // on its earlier line.
             BackTran.GetComponent<Image>().sprite = m_BackSpr[GetBackRanInt()];
             m_iCurSerial += 1;
         }
 
-        m_PosSerial = iCurRan;
-        CloudCreate(iCurRan);
+        m_PosSerial = iNewSerial;
+        CloudCreate(iNewSerial);
         ShowMileStone(m_CurrentScore);
         m_UICtrl.ShowNumber();
         m_iCurLine++;
@@ -778,7 +776,7 @@ public partial class LayoutCtrl : MonoBehaviour
     }
 
 
-    private void ShowNewItems(Vector3 localVec, GridType GridTypee, int iGridID, int SpecialSerial = 0, bool bClotherRan = true)
+    private void ShowNewItems(Vector3 localVec, GridType gridType, int iGridID, int SpecialSerial = 0, bool bClothesRan = true)
     {
         Transform ThisItemTran = GetNewItems();
         ThisItemTran.name = iGridID.ToString();
@@ -790,10 +788,10 @@ public partial class LayoutCtrl : MonoBehaviour
         Image Realimg = RealTran.GetComponent<Image>();
         Image Shadowimg = ThisItemTran.Find("Shadow").GetComponent<Image>();
         int ClothesSerial = 0;
-        switch (GridTypee)
+        switch (gridType)
         {
             case GridType.Clothes:
-                if (bClotherRan)
+                if (bClothesRan)
                 {
                     ClothesSerial = GlobalData.Instance.GetRanClothesSerial();
                 }
@@ -801,10 +799,10 @@ public partial class LayoutCtrl : MonoBehaviour
                 {
                     ClothesSerial = SpecialSerial;
                     // Remembers the dropped piece so it can be stretched as it lands.
-                    m_StrechClotheTran = RealTran;
+                    m_StretchClotheTran = RealTran;
                 }
 
-                m_GridClotherMap[iGridID] = ClothesSerial;
+                m_GridClothesMap[iGridID] = ClothesSerial;
                 Sprite oriclo = GlobalData.Instance.GetClotheShowByID(ClothesSerial);
                 Realimg.sprite = oriclo;
                 // Items are drawn at three times the sprite's pixel size.
@@ -820,11 +818,11 @@ public partial class LayoutCtrl : MonoBehaviour
                 Shadowimg.gameObject.SetActive(true);
                 break;
             case GridType.EagleNest:
-                int tempint = GlobalData.Instance.GetRanInt(0, m_iMaxRowNum);
+                int iNestRan = GlobalData.Instance.GetRanInt(0, m_iMaxRowNum);
                 int tempNestIndex = 0;
                 // Two nest sprites, each picked about half the time when m_iMaxRowNum is 100; the
                 // order is kept in m_NestOrderList.
-                if (tempint < 50)
+                if (iNestRan < 50)
                 {
                     tempNestIndex = 1;
                 }
@@ -850,7 +848,7 @@ public partial class LayoutCtrl : MonoBehaviour
         m_ItemsMap[iGridID] = Realimg;
     }
 
-    private void RecyleItems(int iOldIndex)
+    private void RecycleItems(int iOldIndex)
     {
         // Safe to call on a tile with no item; the pooled object is kept inactive for reuse.
         if (m_ItemsMap.ContainsKey(iOldIndex))

@@ -20,7 +20,7 @@ public partial class LayoutCtrl : MonoBehaviour
         m_EagleOffset0 = GlobalData.Instance.m_SettingInfo.EagleAnimTime0;
         m_EagleOffset1 = GlobalData.Instance.m_SettingInfo.EagleAnimTime1;
         m_EagleOffset2 = GlobalData.Instance.m_SettingInfo.EagleAnimTime2;
-        m_FrameSingle = GlobalData.Instance.m_SettingInfo.MirroFrame;
+        m_FrameSingle = GlobalData.Instance.m_SettingInfo.MirrorFrame;
         m_MinTotalFly = GlobalData.Instance.m_SettingInfo.EagleFlyMin;
         m_MaxTotalFly = GlobalData.Instance.m_SettingInfo.EagleFlyMax;
         m_ShiftGrid = GlobalData.Instance.m_SettingInfo.ShiftGridNum;
@@ -215,11 +215,11 @@ public partial class LayoutCtrl : MonoBehaviour
                         continue;
                     }
                     Image nestImg = m_ItemsMap[m_EagleNestDic.ElementAt(i).Key];
-                    bool changeEmpty = m_EagleNestDic.ElementAt(i).Value;
+                    bool hasEagle = m_EagleNestDic.ElementAt(i).Value;
                     // m_NestOrderList is indexed in step with m_EagleNestDic.ElementAt(i), so both
                     // must gain and lose entries at the same positions.
                     m_NestOrderList[i] = (m_NestOrderList[i] + 1) % 2;
-                    if (changeEmpty)
+                    if (hasEagle)
                     {
                         nestImg.sprite = m_NestList[m_NestOrderList[i]];
                     }
@@ -341,16 +341,16 @@ public partial class LayoutCtrl : MonoBehaviour
         // With a maximum of 100, values under 50 start the wing frame at 1, which gives even odds.
         // The real odds depend on m_iMaxRowNum.
         int ranFraction = GlobalData.Instance.GetRanInt(0, m_iMaxRowNum);
-        int ranHeight = 0;
+        int startOrder = 0;
         if (ranFraction < 50)
         {
-            ranHeight = 1;
+            startOrder = 1;
         }
         else
         {
-            ranHeight = 0;
+            startOrder = 0;
         }
-        m_EagleOrderList.Add(ranHeight);
+        m_EagleOrderList.Add(startOrder);
 
         m_EagleFlyTimer.Add(0f);
         int totalFlyTime = GlobalData.Instance.GetRanInt(m_MinTotalFly, m_MaxTotalFly);
@@ -1057,28 +1057,28 @@ public partial class LayoutCtrl : MonoBehaviour
     /// <summary>
     /// description 掉落衣服拉伸
     /// </summary>
-    void ClotheStrech()
+    void ClotheStretch()
     {
-        if (m_StrechClotheTran == null)
+        if (m_StretchClotheTran == null)
         {
             return;
         }
-        // The dropped piece grows to m_fStrechScale, shrinks to m_fShrinkScale, then settles at 1.
-        m_fStrechCurT += Time.deltaTime;
-        if (m_fStrechCurT < m_fStrechTime)
+        // The dropped piece grows to m_fStretchScale, shrinks to m_fShrinkScale, then settles at 1.
+        m_fStretchCurT += Time.deltaTime;
+        if (m_fStretchCurT < m_fStretchTime)
         {
-            m_StrechClotheTran.localScale = Vector3.Lerp(Vector3.one, new Vector3(m_fStrechScale, m_fStrechScale, 1f), m_fStrechCurT / m_fStrechTime);
+            m_StretchClotheTran.localScale = Vector3.Lerp(Vector3.one, new Vector3(m_fStretchScale, m_fStretchScale, 1f), m_fStretchCurT / m_fStretchTime);
         }
-        else if (m_fStrechCurT < m_fStrechTime + m_fShrinkTime)
+        else if (m_fStretchCurT < m_fStretchTime + m_fShrinkTime)
         {
-            m_StrechClotheTran.localScale = Vector3.Lerp(new Vector3(m_fStrechScale, m_fStrechScale, 1f),
-                new Vector3(m_fShrinkScale, m_fShrinkScale, 1f), (m_fStrechCurT - m_fStrechTime) / m_fShrinkTime);
+            m_StretchClotheTran.localScale = Vector3.Lerp(new Vector3(m_fStretchScale, m_fStretchScale, 1f),
+                new Vector3(m_fShrinkScale, m_fShrinkScale, 1f), (m_fStretchCurT - m_fStretchTime) / m_fShrinkTime);
         }
         else
         {
-            m_StrechClotheTran.localScale = Vector3.one;
-            m_StrechClotheTran = null;
-            m_fStrechCurT = 0f;
+            m_StretchClotheTran.localScale = Vector3.one;
+            m_StretchClotheTran = null;
+            m_fStretchCurT = 0f;
         }
     }
 }

@@ -63,9 +63,9 @@ public partial class LayoutCtrl : MonoBehaviour
     /// <summary>
     /// 改变hero0动作	
     /// </summary>
-    void ChangeHero0Suit(SuitSerial SuitSeriall){//id 上衣 裤子 头饰 内衣 内裤
+    void ChangeHero0Suit(SuitSerial suit){//id 上衣 裤子 头饰 内衣 内裤
         // A SuitSerial outside these five cases falls through the switch and changes nothing.
-        switch (SuitSeriall)
+        switch (suit)
 	    {
             case SuitSerial.Shangyi:
                 // An empty list means nothing is worn in this slot. The layer is hidden, and the
@@ -132,9 +132,9 @@ public partial class LayoutCtrl : MonoBehaviour
     /// This mirrors ChangeHero0Suit for hero1, using the same slot order and the same blend texture
     /// names, on hero1's lists, layers and shadow.
     /// </summary>
-    void ChangeHero1Suit(SuitSerial SuitSeriall)
+    void ChangeHero1Suit(SuitSerial suit)
     {//id 上衣 裤子 头饰 内衣 内裤
-        switch (SuitSeriall)
+        switch (suit)
         {
             case SuitSerial.Shangyi:
                 // An empty list hides the layer and clears the shadow slot with m_TransTexture, as

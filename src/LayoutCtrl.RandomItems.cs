@@ -16,19 +16,19 @@ public partial class LayoutCtrl : MonoBehaviour
         // line 2.
         int curLine = iSerial / m_iMaxRowNum;
         
-        // m_iSArrive is consumed here: the parity of the first serial seen after it is set picks
+        // m_isArrive is consumed here: the parity of the first serial seen after it is set picks
         // which line parity gets the dense odd-line rules until it is set again.
-        if (m_iSArrive)
+        if (m_isArrive)
         {
             if(iSerial % 2 == 1)
             {
                 m_isChangeRan = true;
-                m_iSArrive = false;
+                m_isArrive = false;
             }
             else
             {
                 m_isChangeRan = false;
-                m_iSArrive = false;
+                m_isArrive = false;
             }
         }
        
@@ -301,9 +301,9 @@ public partial class LayoutCtrl : MonoBehaviour
     /// Below line 93 nests come in side-by-side pairs, one pair per column band, every 12th call;
     /// from line 93 on single nests come every 8th call.
     /// </summary>
-    void RanEagPosLine(int m_LineS)
+    void RanEagPosLine(int iStartLine)
     {
-        if (m_LineS < 93)
+        if (iStartLine < 93)
         {
             // The counter must exceed 11, so lists are rebuilt on every 12th call and kept
             // between.
@@ -315,19 +315,19 @@ public partial class LayoutCtrl : MonoBehaviour
                 m_EagPowList = new List<int>();
                 m_EagPosList = new List<int>();
 
-                m_EagLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + m_iRow));
+                m_EagLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + m_iRow));
                 m_EagPowList.Add(GlobalData.Instance.GetRanInt(0, 3));
                 m_EagPosList.Add(m_EagLineList[0] * m_iMaxRowNum + m_EagPowList[0]);
                 // Second cell of a pair sits one column right; with start column below 3 it stays
                 // inside the 0..3 band.
                 m_EagPosList.Add(m_EagLineList[0] * m_iMaxRowNum + m_EagPowList[0] + 1);
 
-                m_EagLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + m_iRow));
+                m_EagLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + m_iRow));
                 m_EagPowList.Add(GlobalData.Instance.GetRanInt(4, 7));
                 m_EagPosList.Add(m_EagLineList[1] * m_iMaxRowNum + m_EagPowList[1]);
                 m_EagPosList.Add(m_EagLineList[1] * m_iMaxRowNum + m_EagPowList[1] + 1);
 
-                m_EagLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + m_iRow));
+                m_EagLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + m_iRow));
                 m_EagPowList.Add(GlobalData.Instance.GetRanInt(8, 11));
                 m_EagPosList.Add(m_EagLineList[2] * m_iMaxRowNum + m_EagPowList[2]);
                 m_EagPosList.Add(m_EagLineList[2] * m_iMaxRowNum + m_EagPowList[2] + 1);
@@ -345,15 +345,15 @@ public partial class LayoutCtrl : MonoBehaviour
                 m_EagPosList = new List<int>();
 
                 // Line is drawn from the next 8 lines, matching the 8-call interval here.
-                m_EagLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + 8));
+                m_EagLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + 8));
                 m_EagPowList.Add(GlobalData.Instance.GetRanInt(0, 4));
                 m_EagPosList.Add(m_EagLineList[0] * m_iMaxRowNum + m_EagPowList[0]);
 
-                m_EagLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + 8));
+                m_EagLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + 8));
                 m_EagPowList.Add(GlobalData.Instance.GetRanInt(4, 8));
                 m_EagPosList.Add(m_EagLineList[1] * m_iMaxRowNum + m_EagPowList[1]);
 
-                m_EagLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + 8));
+                m_EagLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + 8));
                 m_EagPowList.Add(GlobalData.Instance.GetRanInt(8, m_iRow));
                 m_EagPosList.Add(m_EagLineList[2] * m_iMaxRowNum + m_EagPowList[2]);
                 m_EagIndexFour = 0;
@@ -366,9 +366,9 @@ public partial class LayoutCtrl : MonoBehaviour
     /// Up to line 85 one pack is placed every 2nd call in the next 2 lines; later three, one per
     /// column band, every 3rd call in the next 3 lines.
     /// </summary>
-    void RanPack(int m_LineS)
+    void RanPack(int iStartLine)
     {
-        if (m_LineS <= 85)
+        if (iStartLine <= 85)
         {
             m_PackIndexTwo++;
             if (m_PackIndexTwo > 1)
@@ -376,7 +376,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 m_PackLineList = new List<int>();
                 m_PackPowList = new List<int>();
                 m_PackPosList = new List<int>();
-                m_PackLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + 2));
+                m_PackLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + 2));
                 m_PackPowList.Add(GlobalData.Instance.GetRanInt(0, m_iRow));
                 // A pack landing on a nest is redrawn once per matching nest; the new column is
                 // not checked again, so overlap can remain and then the nest wins in
@@ -401,13 +401,13 @@ public partial class LayoutCtrl : MonoBehaviour
                 m_PackPowList = new List<int>();
                 m_PackPosList = new List<int>();
 
-                m_PackLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + 3));
+                m_PackLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + 3));
                 m_PackPowList.Add(GlobalData.Instance.GetRanInt(0, 4));
 
-                m_PackLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + 3));
+                m_PackLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + 3));
                 m_PackPowList.Add(GlobalData.Instance.GetRanInt(4, 8));
 
-                m_PackLineList.Add(GlobalData.Instance.GetRanInt(m_LineS, m_LineS + 3));
+                m_PackLineList.Add(GlobalData.Instance.GetRanInt(iStartLine, iStartLine + 3));
                 m_PackPowList.Add(GlobalData.Instance.GetRanInt(8, m_iRow));
 
                 for (int i = 0; i < m_EagPosList.Count; i++)

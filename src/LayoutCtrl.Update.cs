@@ -332,7 +332,7 @@ public partial class LayoutCtrl : MonoBehaviour
         EagleNestAnim();
         ProcessEagle();
         ProcessFeather();
-        ClotheStrech();
+        ClotheStretch();
         GettingCloShow();
         CloudMove();
         MileStoneMove();

@@ -101,7 +101,7 @@ public partial class LayoutCtrl : MonoBehaviour
 	Collider					m_Hero1Col = null;
 	Image[]						m_Hero0Suit = new Image[5];
 	Image[]						m_Hero1Suit = new Image[5];
-	Dictionary<int, int>		m_GridClotherMap = new Dictionary<int, int>();
+	Dictionary<int, int>		m_GridClothesMap = new Dictionary<int, int>();
 	Dictionary<int, GridType>	m_GridTypeMap = new Dictionary<int, GridType>();
 	Object						m_CloudObj = null;
 	Transform 					m_CloudPar = null;
@@ -113,11 +113,11 @@ public partial class LayoutCtrl : MonoBehaviour
 	PointerEventData 			m_Pointer = new PointerEventData(EventSystem.current);
 	Transform 					m_Huicheng0Tran = null;
 	Transform 					m_Huicheng1Tran = null;
-	Transform 					m_StrechClotheTran = null;
-	float 						m_fStrechCurT = 0.0f;
-	float 						m_fStrechTime = 0.17f;
+	Transform 					m_StretchClotheTran = null;
+	float 						m_fStretchCurT = 0.0f;
+	float 						m_fStretchTime = 0.17f;
 	float						m_fShrinkTime = 0.06f;
-	float						m_fStrechScale = 1.5f;
+	float						m_fStretchScale = 1.5f;
 	float						m_fShrinkScale = 0.7f;
 	Image 						m_WhiteImg = null;
 	Material					m_WhiteMat = null;
@@ -321,7 +321,7 @@ public partial class LayoutCtrl : MonoBehaviour
 	int 						m_DanmuID;
 	float 						m_fDanmuTime;
 	int 						m_EagIndexTwo = 11;
-	bool						m_iSArrive = false;
+	bool						m_isArrive = false;
 	bool 						m_isChangeRan = false;
 	bool 						m_isAlreadySix = false;
 	int 						m_EagIndexFour = 0;
@@ -509,14 +509,14 @@ public partial class LayoutCtrl : MonoBehaviour
 		// Items and nests are pooled, then the tiles, before the board is built again.
 		foreach(int iSerial in m_ItemsMap.Keys.ToList())
 		{
-			RecyleItems(iSerial);
+			RecycleItems(iSerial);
 		}
 		m_EagleNestDic.Clear();
 		m_NestOrderList.Clear();
 		m_RecGridList.AddRange(m_GridMap.Values);
 		m_GridMap.Clear();
 		m_GridTypeMap.Clear();
-		m_GridClotherMap.Clear();
+		m_GridClothesMap.Clear();
 		m_EagLineList.Clear();
 		m_EagPowList.Clear();
 		m_EagPosList.Clear();
@@ -527,7 +527,7 @@ public partial class LayoutCtrl : MonoBehaviour
 		m_EagIndexFour = 0;
 		m_PackIndexTwo = 0;
 		m_PackIndexFour = 0;
-		m_iSArrive = false;
+		m_isArrive = false;
 		m_isChangeRan = false;
 		m_isAlreadySix = false;
 		m_ClothBigRan = GlobalData.Instance.m_RuleDic[0].pointA;

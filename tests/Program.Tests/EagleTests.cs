@@ -28,7 +28,7 @@ public class EagleTests
 
     static void PlantNest(int serial)
     {
-        MethodInfo recycle = typeof(LayoutCtrl).GetMethod("RecyleItems", BindingFlags.Instance | BindingFlags.NonPublic);
+        MethodInfo recycle = typeof(LayoutCtrl).GetMethod("RecycleItems", BindingFlags.Instance | BindingFlags.NonPublic);
         MethodInfo show = typeof(LayoutCtrl).GetMethod("ShowNewItems", BindingFlags.Instance | BindingFlags.NonPublic);
         recycle.Invoke(Layout, new object[] { serial });
         F<Dictionary<int, GridType>>("m_GridTypeMap")[serial] = GridType.EagleNest;
@@ -114,19 +114,19 @@ public class EagleTests
     {
         using Game game = Play();
         game.Swipe("-6");
-        Transform piece = F<Transform>("m_StrechClotheTran");
+        Transform piece = F<Transform>("m_StretchClotheTran");
         Assert.Equal("205", piece.parent.name);
         List<float> scales = new List<float>();
         game.Until(() =>
         {
             scales.Add(piece.localScale.x);
-            return F<Transform>("m_StrechClotheTran") == null;
+            return F<Transform>("m_StretchClotheTran") == null;
         }, 20);
         int top = scales.IndexOf(scales.Max());
         Assert.InRange(scales[top], 1.45f, 1.5f);
         Assert.True(scales.Skip(top).Min() < 0.9f);
         Assert.Equal(Vector3.one, piece.localScale);
-        Assert.Equal(0f, F<float>("m_fStrechCurT"));
+        Assert.Equal(0f, F<float>("m_fStretchCurT"));
     }
 
     [Fact]
