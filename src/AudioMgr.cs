@@ -71,7 +71,7 @@ public class AudioMgr : MonoBehaviour
     /// <summary>
     /// 是否播放完成
     /// </summary>
-    public bool DesctionAudio(MusicType EnumType)
+    public bool DetectionAudio(MusicType EnumType)
     {
         if (m_ConstSourceMap.ContainsKey(EnumType))
         {

@@ -49,7 +49,7 @@ public class BezierTask
 public class BezierCtrl : MonoBehaviour {
 
     private LayoutCtrl m_LayoutCtrl;
-    private StraightCtrl m_StraighCtrl;
+    private StraightCtrl m_StraightCtrl;
 
     
 
@@ -91,7 +91,7 @@ public class BezierCtrl : MonoBehaviour {
     private float m_HeroExTime = 0.5f;
 
     private float m_SlashLength = 50;//右上斜的分量是50 右下斜的分量是50
-    private float m_StraightLenght = 40;
+    private float m_StraightLength = 40;
 
     private float m_SlashExLength = 100;//右上斜100 右下斜 100
 
@@ -114,7 +114,7 @@ public class BezierCtrl : MonoBehaviour {
     void Start()
     {
         m_LayoutCtrl = GetComponent<LayoutCtrl>();
-        m_StraighCtrl = GetComponent<StraightCtrl>();
+        m_StraightCtrl = GetComponent<StraightCtrl>();
         // Settings values replace the field defaults, so the defaults only matter until Start
         // runs.
         m_HeroStrTime = GlobalData.Instance.m_SettingInfo.HeroStraightTime;
@@ -252,16 +252,16 @@ public class BezierCtrl : MonoBehaviour {
         switch (BeziType)
         {
             case BezierEnum.ClockStraight:
-                Ctrl0Vec = BaseCtrl0Vec + new Vector3(-m_StraightLenght , 0, 0);
-                Ctrl1Vec = BaseCtrl1Vec + new Vector3(-m_StraightLenght, 0, 0);
+                Ctrl0Vec = BaseCtrl0Vec + new Vector3(-m_StraightLength , 0, 0);
+                Ctrl1Vec = BaseCtrl1Vec + new Vector3(-m_StraightLength, 0, 0);
                 break;
             case BezierEnum.ClockSlash:
                 Ctrl0Vec = BaseCtrl0Vec + new Vector3(-m_SlashLength, m_SlashLength, 0);
                 Ctrl1Vec = BaseCtrl1Vec + new Vector3(-m_SlashLength, m_SlashLength, 0);
                 break;
             case BezierEnum.UnCloStraight:
-                Ctrl0Vec = BaseCtrl0Vec + new Vector3(m_StraightLenght, 0, 0);
-                Ctrl1Vec = BaseCtrl1Vec + new Vector3(m_StraightLenght, 0, 0);
+                Ctrl0Vec = BaseCtrl0Vec + new Vector3(m_StraightLength, 0, 0);
+                Ctrl1Vec = BaseCtrl1Vec + new Vector3(m_StraightLength, 0, 0);
                 break;
             case BezierEnum.UnCloSlash:
                 Ctrl0Vec = BaseCtrl0Vec + new Vector3(m_SlashLength, m_SlashLength, 0);
@@ -363,23 +363,23 @@ public class BezierCtrl : MonoBehaviour {
                         // After the arc, the card continues in a straight move to
                         // LastVecForStraight. The last argument differs for each of the five
                         // types.
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.1f);
+                        m_StraightCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.1f);
                     }
                     else if (task.BeziType == BezierEnum.HeroGetClothe1)
                     {
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, m_fClotheShowT);
+                        m_StraightCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, m_fClotheShowT);
                     }
                     else if (task.BeziType == BezierEnum.HeroGetClothe2)
                     {
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.4f);
+                        m_StraightCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.4f);
                     }
                     else if (task.BeziType == BezierEnum.HeroGetClothe3)
                     {
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.2f);
+                        m_StraightCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.2f);
                     }
                     else if (task.BeziType == BezierEnum.HeroGetClothe4)
                     {
-                        m_StraighCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.5f);
+                        m_StraightCtrl.AddStraightTask(tran, tran.localPosition, task.LastVecForStraight, StraightType.WaittingStop, 0.5f);
                     }
 
                 }

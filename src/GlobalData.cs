@@ -33,7 +33,7 @@ public class GlobalData
 
     public Dictionary<int, LogInfo> m_LogMap = new Dictionary<int, LogInfo>(); //文字库的字典
 
-    List<string> m_LastWordsMap = new List<string>(); //屏蔽词的列表 
+    List<string> m_SensitiveWordList = new List<string>(); //屏蔽词的列表 
 
     List<List<int>> m_SuitListAll = new List<List<int>>(); //所有的列表，数值保存到整百里
     List<int> m_SanjianList = new List<int>(); //需要收集的列表，获得整百内容
@@ -671,11 +671,11 @@ public class GlobalData
         if (strArray == null)
             return;
 
-        m_LastWordsMap.Clear();
+        m_SensitiveWordList.Clear();
         for (int i = 0; i < strArray.Length; i++)
         {
             // Only column 1 of each row is used as the word.
-            m_LastWordsMap.Add(strArray[i][1]);
+            m_SensitiveWordList.Add(strArray[i][1]);
         }
     }
 
@@ -689,9 +689,9 @@ public class GlobalData
         if (strValue == string.Empty || strValue == null)
             return false;
 
-        for (int i = 0; i < m_LastWordsMap.Count; i++)
+        for (int i = 0; i < m_SensitiveWordList.Count; i++)
         {
-            string Content = m_LastWordsMap[i];
+            string Content = m_SensitiveWordList[i];
 
             // Plain substring match, so any banned word found anywhere in the input counts. An
             // empty word in the list matches every input.

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class Guide : MonoBehaviour
 {
 
-    private Image m_Hang01, m_Hang02, m_Hang03;
+    private Image m_Hand01, m_Hand02, m_Hand03;
     private List<Sprite> m_HandSpr = new List<Sprite>(); //图片，手指点击或抬起
 
     private Transform m_Lead01, m_Lead02, m_Lead03; //引导
@@ -18,7 +18,7 @@ public class Guide : MonoBehaviour
     private float m_Speed = 1.0f;
     private float m_PosHand;
 
-    private Vector3 m_OnlyTest01, m_OnlyTest02;
+    private Vector3 m_HandOriPos01, m_HandOriPos02;
 
     private float m_TouchTime;
 
@@ -40,12 +40,12 @@ public class Guide : MonoBehaviour
             m_Lead03 = this.transform.Find("Lead03");
         }
 
-        m_Hang01 = m_Lead01.transform.Find("hand").GetComponent<Image>();
-        m_Hang02 = m_Lead02.transform.Find("hand").GetComponent<Image>();
-        m_Hang03 = m_Lead03.transform.Find("hand").GetComponent<Image>();
+        m_Hand01 = m_Lead01.transform.Find("hand").GetComponent<Image>();
+        m_Hand02 = m_Lead02.transform.Find("hand").GetComponent<Image>();
+        m_Hand03 = m_Lead03.transform.Find("hand").GetComponent<Image>();
 
-        m_OnlyTest01 = m_Hang01.transform.localPosition;
-        m_OnlyTest02 = m_Hang02.transform.localPosition;
+        m_HandOriPos01 = m_Hand01.transform.localPosition;
+        m_HandOriPos02 = m_Hand02.transform.localPosition;
 
         //控制手势变化
         m_HandSpr = new List<Sprite>();
@@ -71,18 +71,18 @@ public class Guide : MonoBehaviour
                 // m_PosHand ping-pongs between about 0 and 1. Speed starts at 1.0 on the first
                 // frame, so it overshoots once and then reverses with a speed of 2 * deltaTime.
                 this.m_PosHand += m_Speed;
-                m_Hang01.gameObject.transform.localPosition = Vector3.Lerp(
-                 m_OnlyTest01 + new Vector3(-20, 0, 0), m_OnlyTest01 + new Vector3(20, 0, 0)
+                m_Hand01.gameObject.transform.localPosition = Vector3.Lerp(
+                 m_HandOriPos01 + new Vector3(-20, 0, 0), m_HandOriPos01 + new Vector3(20, 0, 0)
                     , this.m_PosHand);
                 if (this.m_PosHand > 0.75f || this.m_PosHand < 0.25f)
                 {
                     this.m_ChangeSpr = 1;
-                    this.m_Hang01.sprite = this.m_HandSpr[this.m_ChangeSpr];
+                    this.m_Hand01.sprite = this.m_HandSpr[this.m_ChangeSpr];
                 }
                 else
                 {
                     this.m_ChangeSpr = 1;
-                    this.m_Hang01.sprite = this.m_HandSpr[this.m_ChangeSpr];
+                    this.m_Hand01.sprite = this.m_HandSpr[this.m_ChangeSpr];
                 }
 
                 // Reversing only after crossing the bound keeps Lerp's input within roughly one
@@ -104,12 +104,12 @@ public class Guide : MonoBehaviour
                 if (this.m_PosHand > 0.4f)
                 {
                     this.m_ChangeSpr = 0;
-                    this.m_Hang02.sprite = this.m_HandSpr[this.m_ChangeSpr];
+                    this.m_Hand02.sprite = this.m_HandSpr[this.m_ChangeSpr];
                 }
                 else
                 {
                     this.m_ChangeSpr = 1;
-                    this.m_Hang02.sprite = this.m_HandSpr[this.m_ChangeSpr];
+                    this.m_Hand02.sprite = this.m_HandSpr[this.m_ChangeSpr];
                 }
 
                 if (this.m_PosHand > 1.0f)
@@ -129,12 +129,12 @@ public class Guide : MonoBehaviour
                 if (this.m_PosHand > 0.4f)
                 {
                     this.m_ChangeSpr = 0;
-                    this.m_Hang03.sprite = this.m_HandSpr[this.m_ChangeSpr];
+                    this.m_Hand03.sprite = this.m_HandSpr[this.m_ChangeSpr];
                 }
                 else
                 {
                     this.m_ChangeSpr = 1;
-                    this.m_Hang03.sprite = this.m_HandSpr[this.m_ChangeSpr];
+                    this.m_Hand03.sprite = this.m_HandSpr[this.m_ChangeSpr];
                 }
 
                 if (this.m_PosHand > 1.0f)
@@ -161,8 +161,8 @@ public class Guide : MonoBehaviour
             GlobalData.Instance.DetectionSave();
             // GridParent and UI must be siblings of this object, otherwise the SetActive calls
             // below throw.
-            Transform m_GridParent = this.transform.parent.Find("GridParent");
-            Transform m_UI = this.transform.parent.Find("UI");
+            Transform gridParentTran = this.transform.parent.Find("GridParent");
+            Transform uiTran = this.transform.parent.Find("UI");
             Transform now = this.gameObject.transform;
             if (now != null)
             {
@@ -170,8 +170,8 @@ public class Guide : MonoBehaviour
                 now = null;
             }
 
-            m_GridParent.gameObject.SetActive(true);
-            m_UI.gameObject.SetActive(true);
+            gridParentTran.gameObject.SetActive(true);
+            uiTran.gameObject.SetActive(true);
         }
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class HeroCollider : MonoBehaviour {
-    LayoutCtrl LayouCtrl;
+    LayoutCtrl m_LayoutCtrl;
     UICtrl m_UICtrl;
     LayerMask m_SnakeLayer = (LayerMask)0;
 
@@ -13,16 +13,16 @@ public class HeroCollider : MonoBehaviour {
         m_SnakeLayer = (LayerMask)LayerMask.NameToLayer("Snake");
     }
 
-    private void OnTriggerEnter(Collider test) {
-        if (test.gameObject.layer == m_SnakeLayer.value)
+    private void OnTriggerEnter(Collider other) {
+        if (other.gameObject.layer == m_SnakeLayer.value)
         {
-            if (LayouCtrl == null)
+            if (m_LayoutCtrl == null)
             {
                 // Found by absolute hierarchy path on the first snake hit and then cached;
                 // renaming that path breaks the restart screen.
-                LayouCtrl = transform.Find("/Canvas/GridParent").GetComponent<LayoutCtrl>();
+                m_LayoutCtrl = transform.Find("/Canvas/GridParent").GetComponent<LayoutCtrl>();
             }
-            LayouCtrl.ShowRestart();
+            m_LayoutCtrl.ShowRestart();
         }
     }
 }

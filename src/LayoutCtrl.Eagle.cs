@@ -395,8 +395,8 @@ public partial class LayoutCtrl : MonoBehaviour
             case EagleState.Whole:
                 if (m_EaAudio00)
                 {
-                    // a0 is cleared only once DesctionAudio reports true for it.
-                    if (m_AudioMgr.DesctionAudio(MusicType.a0))
+                    // a0 is cleared only once DetectionAudio reports true for it.
+                    if (m_AudioMgr.DetectionAudio(MusicType.a0))
                     {
                         m_EaAudio00 = false;
                     }

@@ -16,7 +16,7 @@ public class MainStart : MonoBehaviour
 
     Button m_StartBtn;
 
-    CanvasMgr CanvaMgr;
+    CanvasMgr m_CanvasMgr;
     AudioMgr m_AudioMgr;
     Transform m_BackCN;
     Transform m_BackEN;
@@ -28,9 +28,9 @@ public class MainStart : MonoBehaviour
     int m_BestScore;
 
     Image m_Color;
-    float m_StartWrite=0.6f;
+    float m_StartWhite=0.6f;
     float m_StartBlack=0.4f;
-    float m_ColorTimeWrite;
+    float m_ColorTimeWhite;
     float m_ColorTimeBlack;
     bool m_Changed = true;
 
@@ -56,8 +56,8 @@ public class MainStart : MonoBehaviour
         m_StartCN = m_Background.transform.Find("StartCN");
         m_StartEN = m_Background.transform.Find("StartEN");
 
-        CanvaMgr = transform.parent.GetComponent<CanvasMgr>();
-        CanvaMgr.StartToLoadLoading();
+        m_CanvasMgr = transform.parent.GetComponent<CanvasMgr>();
+        m_CanvasMgr.StartToLoadLoading();
         m_AudioMgr = transform.parent.GetComponent<AudioMgr>();
         
         // Both branches show the CN title and start button, so the system language does not change
@@ -115,11 +115,11 @@ public class MainStart : MonoBehaviour
         }
         else
         {
-            m_ColorTimeWrite += Time.deltaTime;
-            if (m_ColorTimeWrite > m_StartWrite)
+            m_ColorTimeWhite += Time.deltaTime;
+            if (m_ColorTimeWhite > m_StartWhite)
             {
                 m_Color.color = new Color(1, 1, 1, 0);
-                m_ColorTimeWrite = 0;
+                m_ColorTimeWhite = 0;
                 m_Changed = true;
             }
         }
@@ -181,7 +181,7 @@ public class MainStart : MonoBehaviour
             m_StartBtn.enabled = false;
             gameObject.SetActive(false);
 
-            CanvaMgr.StartToLoadOthers();
+            m_CanvasMgr.StartToLoadOthers();
         }
     }
 

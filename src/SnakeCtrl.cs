@@ -9,10 +9,10 @@ public class SnakeCtrl : MonoBehaviour
 	private List<Sprite> m_SnakeList = new List<Sprite>();
 	void Awake()
 	{
-		m_SnakeList = hehe;
+		m_SnakeList = m_EmptySnakeList;
 		m_SnakeImage = transform.GetComponent<Image>();
 	}
-	private List<Sprite> hehe = new List<Sprite> {
+	private List<Sprite> m_EmptySnakeList = new List<Sprite> {
 			null,
 			null,
 			null,

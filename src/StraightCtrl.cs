@@ -19,14 +19,14 @@ public class StraightTask
 }
 public class StraightCtrl : MonoBehaviour
 {
-	private Dictionary<Transform, StraightTask> m_StaightTaskMap = new Dictionary<Transform, StraightTask>();
+	private Dictionary<Transform, StraightTask> m_StraightTaskMap = new Dictionary<Transform, StraightTask>();
 	private LayoutCtrl m_LayoutCtrl;
 	private float m_fMovingTime = 0.4f;
 	void Start()
 	{
 		m_LayoutCtrl = GetComponent<LayoutCtrl>();
 	}
-	public void AddStraightTask(Transform tran, Vector3 SourVec, Vector3 DestVec, StraightType StrType, float fWatingTime = 0)
+	public void AddStraightTask(Transform tran, Vector3 SourVec, Vector3 DestVec, StraightType StrType, float fWaitingTime = 0)
 	{
 		StraightTask task = new StraightTask();
 		task.SourVec = SourVec;
@@ -38,14 +38,14 @@ public class StraightCtrl : MonoBehaviour
 		}
 		else
 		{
-			task.fTotalTime = fWatingTime;
+			task.fTotalTime = fWaitingTime;
 		}
 		
 		task.fUsedTime = 0;
 		// Places the object at the start and shows it immediately, even while it is only waiting.
 		tran.localPosition = SourVec;
 		// Adding the same transform again replaces its earlier task.
-		m_StaightTaskMap[tran] = task;
+		m_StraightTaskMap[tran] = task;
 		tran.gameObject.SetActive(true);
 	}
 	private void LookAtIn2D(Transform tran, Vector3 LookVec)
@@ -55,21 +55,21 @@ public class StraightCtrl : MonoBehaviour
 		tran.rotation = Quaternion.AngleAxis(zangle, Vector3.forward);//AngleAxis函数参数为绕目标向量的旋转角度，第二个参数为三维向量，本例是绕Z轴旋转   
 	}
 	public void ClearAll() {
-		m_StaightTaskMap.Clear();
+		m_StraightTaskMap.Clear();
 	}
 	public void RemoveTask(Transform SnakeTran) {
 		if (SnakeTran != null) {
-			m_StaightTaskMap.Remove(SnakeTran);
+			m_StraightTaskMap.Remove(SnakeTran);
 		}
 	}
 	private StraightTask task;
 	private Transform tran;
 	void Update()
 	{
-		for (int i = 0; i < m_StaightTaskMap.Count; ++i)
+		for (int i = 0; i < m_StraightTaskMap.Count; ++i)
 		{
-			tran = m_StaightTaskMap.ElementAt(i).Key;
-			task = m_StaightTaskMap.ElementAt(i).Value;
+			tran = m_StraightTaskMap.ElementAt(i).Key;
+			task = m_StraightTaskMap.ElementAt(i).Value;
 			// Scales accumulated time by 1.05 each frame, so progress speeds up rather than
 			// advancing linearly with deltaTime.
 			task.fUsedTime = (task.fUsedTime + Time.deltaTime) * 1.05f;
@@ -82,13 +82,13 @@ public class StraightCtrl : MonoBehaviour
 					task.fUsedTime = 0;
 					task.fTotalTime = m_fMovingTime;
 					task.StrType = StraightType.Moving;
-					m_StaightTaskMap[tran] = task;
+					m_StraightTaskMap[tran] = task;
 				}else
 				{
 					tran.localPosition = task.DestVec;
 					tran.gameObject.SetActive(false);
 					// Removing shifts later entries down, so the same index is read again.
-					m_StaightTaskMap.Remove(tran);
+					m_StraightTaskMap.Remove(tran);
 					--i;
 				}
 				
@@ -102,7 +102,7 @@ public class StraightCtrl : MonoBehaviour
 					Vector3 vTarget = Vector3.Lerp(task.SourVec, task.DestVec, task.fUsedTime / task.fTotalTime);
 					tran.localPosition = vTarget;
 				}
-				m_StaightTaskMap[tran] = task;
+				m_StraightTaskMap[tran] = task;
 			}
 		}
 	}

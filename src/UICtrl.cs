@@ -30,13 +30,13 @@ public class UICtrl : MonoBehaviour
 	private const string m_IPhoneURL = "http://itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?id=1169838529&pageNumber=0&sortOrdering=2&type=Purple+Software&mt=8";
 	LayoutCtrl m_layoutCtrl;
 	AudioMgr m_AudioMgr;
-	CanvasMgr m_CanvasMar;
+	CanvasMgr m_CanvasMgr;
 	private Transform HeadTran;
 
-	private Image m_Hero0NumT;
-	private Image m_Hero1NumT;
-	private Image m_Hero2NumT;
-	private Image m_Hero3NumT;
+	private Image m_Hero0Num01;
+	private Image m_Hero0Num02;
+	private Image m_Hero1Num03;
+	private Image m_Hero1Num04;
 	
 	StraightCtrl m_StraightCtrl;
 	BezierCtrl m_BezierCtrl;
@@ -51,7 +51,7 @@ public class UICtrl : MonoBehaviour
 	private Vector3 m_PackRelaPos3 = new Vector3(100f, -100f, 0f);
 	private Vector3 m_PackRelaPos4 = new Vector3(160f, -40f, 0f);
 
-	private InputField m_InputFil;
+	private InputField m_InputField;
 	private Transform m_LastTran, m_Sensitive;
 	private Transform m_NumFont;
 	private bool m_isShowLastWord;
@@ -92,14 +92,14 @@ public class UICtrl : MonoBehaviour
 	private int m_ClothNum02;
 	private int m_ClothNum03;
 	private int m_ClothNum04;
-	private bool m_AlreaLastW;
+	private bool m_AlreadyLastWords;
 
 	private Transform m_CommitLast, m_CommitOver;
 	private Transform m_WatchUI, m_GameOver, m_ConnectOver;
 	public bool m_ShowGameOver;
 
 	private Transform m_CliffEN, m_WearEN, m_CliffCN, m_WearCN;
-	private bool m_ShowGameAuido;
+	private bool m_ShowGameAudio;
 	private Vector3 m_GameCorePos;
 
 	private Transform m_Barrage, m_Pause;
@@ -473,8 +473,8 @@ public class UICtrl : MonoBehaviour
 		string androidStr = "GooglePlay: https://play.google.com/store/apps/details?id=com.talvavia.clamp";
 		// Picks caption key ShareText0 or ShareText1 from the random int.
 		int RanOrder = GlobalData.Instance.GetRanInt(0, 2);
-		string m_ShareText = "ShareText";
-		m_ShareText += RanOrder;
+		string shareTextKey = "ShareText";
+		shareTextKey += RanOrder;
 		
 		string filename = string.Empty;
 		if (m_Share.gameObject.activeInHierarchy)
@@ -493,7 +493,7 @@ public class UICtrl : MonoBehaviour
 		m_CallbackUI.gameObject.SetActive(true);
 		
 		cn.sharesdk.unity3d.ShareContent content = new cn.sharesdk.unity3d.ShareContent ();
-		string thisStr = GlobalData.Instance.GetLanContent(m_ShareText);
+		string thisStr = GlobalData.Instance.GetLanContent(shareTextKey);
 		
 		content.SetText (thisStr + "\n" + iosStr + "\n" + androidStr);
 		content.SetImagePath (filename);
@@ -634,7 +634,7 @@ public class UICtrl : MonoBehaviour
 		m_AudioMgr.StopConstMusic(MusicType.Puteng02);
 		m_AudioMgr.StopConstMusic(MusicType.Puteng03);
 		m_AudioMgr.StopConstMusic(MusicType.Wa);
-		m_CanvasMar.SetBackGround(m_SharePage, true);
+		m_CanvasMgr.SetBackGround(m_SharePage, true);
 	}
 	
 	/// <summary>
@@ -643,7 +643,7 @@ public class UICtrl : MonoBehaviour
 	/// </summary>
 	public void ExitShareInside()
 	{
-		m_CanvasMar.SetBackGround(m_SharePage, false);
+		m_CanvasMgr.SetBackGround(m_SharePage, false);
 		m_AudioMgr.PlayDynamicAudioByName(MusicType.UIChange);
 		m_SharePage.gameObject.SetActive(false);
 		m_isPause = false;
@@ -789,7 +789,7 @@ public class UICtrl : MonoBehaviour
 	void Awake()
 	{
 		m_AudioMgr = transform.parent.GetComponent<AudioMgr>();
-		m_CanvasMar = transform.parent.GetComponent<CanvasMgr>();
+		m_CanvasMgr = transform.parent.GetComponent<CanvasMgr>();
 		m_NumSpr_s = new List<Sprite>();
 		m_NumSpr_b = new List<Sprite>();
 		
@@ -827,7 +827,7 @@ public class UICtrl : MonoBehaviour
 		if (GlobalData.Instance.g_Language == 1)
 		{
 			m_LastTran = transform.Find("GameOver/LastwordsCN");
-			m_InputFil = m_LastTran.transform.Find("InputField").GetComponent<InputField>();
+			m_InputField = m_LastTran.transform.Find("InputField").GetComponent<InputField>();
 			m_Sensitive = m_LastTran.transform.Find("BannedCN");
 			
 			m_FirstWord = transform.Find("FirstWordsCN");
@@ -836,7 +836,7 @@ public class UICtrl : MonoBehaviour
 		else
 		{
 			m_LastTran = transform.Find("GameOver/LastwordsEN");
-			m_InputFil = m_LastTran.transform.Find("InputField").GetComponent<InputField>();
+			m_InputField = m_LastTran.transform.Find("InputField").GetComponent<InputField>();
 			m_Sensitive = m_LastTran.transform.Find("BannedEN");
 			
 			m_FirstWord = transform.Find("FirstWordsEN");
@@ -1156,13 +1156,13 @@ public class UICtrl : MonoBehaviour
 	/// </summary>
 	public void RefreshHero0Num(int Num)
 	{
-		if (m_Hero0NumT == null)
+		if (m_Hero0Num01 == null)
 		{
 			HeadTran = this.transform.Find("Head");
-			m_Hero0NumT = HeadTran.Find("Hero0Num/Num01").GetComponent<Image>();
-			m_Hero1NumT = HeadTran.Find("Hero0Num/Num02").GetComponent<Image>();
-			m_Hero2NumT = HeadTran.Find("Hero1Num/Num03").GetComponent<Image>();
-			m_Hero3NumT = HeadTran.Find("Hero1Num/Num04").GetComponent<Image>();
+			m_Hero0Num01 = HeadTran.Find("Hero0Num/Num01").GetComponent<Image>();
+			m_Hero0Num02 = HeadTran.Find("Hero0Num/Num02").GetComponent<Image>();
+			m_Hero1Num03 = HeadTran.Find("Hero1Num/Num03").GetComponent<Image>();
+			m_Hero1Num04 = HeadTran.Find("Hero1Num/Num04").GetComponent<Image>();
 		}
 		
 		if (Num > 99)
@@ -1176,8 +1176,8 @@ public class UICtrl : MonoBehaviour
 			m_ClothNum01 = ((Num - m_ClothNum02) / 10) % 10;
 		}
 		
-		m_Hero2NumT.sprite = m_NumSpr_s[m_ClothNum01];
-		m_Hero3NumT.sprite = m_NumSpr_s[m_ClothNum02];
+		m_Hero1Num03.sprite = m_NumSpr_s[m_ClothNum01];
+		m_Hero1Num04.sprite = m_NumSpr_s[m_ClothNum02];
 	}
 
 	/// <summary>
@@ -1185,13 +1185,13 @@ public class UICtrl : MonoBehaviour
 	/// </summary>
 	public void RefreshHero1Num(int Num)
 	{
-		if (m_Hero0NumT == null)
+		if (m_Hero0Num01 == null)
 		{
 			HeadTran = this.transform.Find("Head");
-			m_Hero0NumT = HeadTran.Find("Hero0Num/Num01").GetComponent<Image>();
-			m_Hero1NumT = HeadTran.Find("Hero0Num/Num02").GetComponent<Image>();
-			m_Hero2NumT = HeadTran.Find("Hero1Num/Num03").GetComponent<Image>();
-			m_Hero3NumT = HeadTran.Find("Hero1Num/Num04").GetComponent<Image>();
+			m_Hero0Num01 = HeadTran.Find("Hero0Num/Num01").GetComponent<Image>();
+			m_Hero0Num02 = HeadTran.Find("Hero0Num/Num02").GetComponent<Image>();
+			m_Hero1Num03 = HeadTran.Find("Hero1Num/Num03").GetComponent<Image>();
+			m_Hero1Num04 = HeadTran.Find("Hero1Num/Num04").GetComponent<Image>();
 		}
 		
 		if (Num > 99)
@@ -1205,8 +1205,8 @@ public class UICtrl : MonoBehaviour
 			m_ClothNum03 = ((Num - m_ClothNum04) / 10) % 10;
 		}
 		
-		m_Hero0NumT.sprite = m_NumSpr_s[m_ClothNum03];
-		m_Hero1NumT.sprite = m_NumSpr_s[m_ClothNum04];
+		m_Hero0Num01.sprite = m_NumSpr_s[m_ClothNum03];
+		m_Hero0Num02.sprite = m_NumSpr_s[m_ClothNum04];
 	}
 	
 	/// <summary>
@@ -1223,13 +1223,13 @@ public class UICtrl : MonoBehaviour
 		}
 		
 		m_AudioMgr.PlayDynamicAudioByName(MusicType.UIChange);
-		if (GlobalData.Instance.GetSensitiveContent(m_InputFil.text))
+		if (GlobalData.Instance.GetSensitiveContent(m_InputField.text))
 		{
 			m_Sensitive.gameObject.SetActive(true);
 		}
 		else
 		{
-			string text = m_InputFil.text;
+			string text = m_InputField.text;
 			string str = text.Trim();
 			if (str.Length == 0)
 			{
@@ -1245,7 +1245,7 @@ public class UICtrl : MonoBehaviour
 			m_CommitOver.gameObject.SetActive(true);
 			m_CommitLast.gameObject.SetActive(false);
 			// Set once a message is sent, so ExitShare does not reopen the last-words input.
-			m_AlreaLastW = true;
+			m_AlreadyLastWords = true;
 			m_Sensitive.gameObject.SetActive(false);
 			m_LastTran.gameObject.SetActive(false);
 
@@ -1260,7 +1260,7 @@ public class UICtrl : MonoBehaviour
 				Helper.GetSocketClient().SendYiyanContentCHS(m_layoutCtrl.GetLastWordsID(), System.Text.Encoding.UTF8.GetBytes(text));
 			}
 			
-			m_InputFil.text = string.Empty;
+			m_InputField.text = string.Empty;
 		}
 	}
 	
@@ -1271,7 +1271,7 @@ public class UICtrl : MonoBehaviour
 	{
 		if (m_isShowLastWord)
 		{
-			m_NumFont.GetComponent<Text>().text = m_InputFil.text.Length.ToString() +
+			m_NumFont.GetComponent<Text>().text = m_InputField.text.Length.ToString() +
 				"/70";
 		}
 	}
@@ -1301,7 +1301,7 @@ public class UICtrl : MonoBehaviour
 	
 	public void ExitVideo()
 	{
-		m_CanvasMar.SetBackGround(m_WatchUI, false);
+		m_CanvasMgr.SetBackGround(m_WatchUI, false);
 		m_AudioMgr.PlayDynamicAudioByName(MusicType.UIChange);
 		m_WatchUI.gameObject.SetActive(false);
 		m_layoutCtrl.ShowRestart();
@@ -1353,7 +1353,7 @@ public class UICtrl : MonoBehaviour
 		{
 			m_AudioMgr.StopConstCurrentMusic();
 			m_AudioMgr.PlayConstMusicOnce(MusicType.GameOver);
-			m_ShowGameAuido = true;
+			m_ShowGameAudio = true;
 		}
 		
 		ShowLastWords();
@@ -1445,13 +1445,13 @@ public class UICtrl : MonoBehaviour
 	/// </summary>
 	public void RestartGame()
 	{
-		if (m_ShowGameAuido)
+		if (m_ShowGameAudio)
 		{
 			m_AudioMgr.RevertConstCurrentMusic();
-			m_ShowGameAuido = false;
+			m_ShowGameAudio = false;
 		}
 		
-		m_AlreaLastW = false;
+		m_AlreadyLastWords = false;
 		
 		m_AudioMgr.PlayDynamicAudioByName(MusicType.UIChange);
 		if (m_layoutCtrl == null)
@@ -1460,7 +1460,7 @@ public class UICtrl : MonoBehaviour
 		}
 		
 		m_GameOver.gameObject.SetActive(false);
-		m_InputFil.text = string.Empty;
+		m_InputField.text = string.Empty;
 		// ExitPause also resets timeScale to 1 in case game over came during a pause.
 		ExitPause();
 		
@@ -1580,7 +1580,7 @@ public class UICtrl : MonoBehaviour
 	/// </summary>
 	public void ExitPause()
 	{
-		m_CanvasMar.SetBackGround(m_Pause, false);
+		m_CanvasMgr.SetBackGround(m_Pause, false);
 		m_AudioMgr.PlayDynamicAudioByName(MusicType.UIChange);
 		m_isPause = false;
 		m_Pause.gameObject.SetActive(false);
@@ -1612,7 +1612,7 @@ public class UICtrl : MonoBehaviour
 		m_AudioMgr.PlayDynamicAudioByName(MusicType.UIChange);
 		m_isPause = true;
 		m_Pause.gameObject.SetActive(true);
-		m_CanvasMar.SetBackGround(m_Pause, true);
+		m_CanvasMgr.SetBackGround(m_Pause, true);
 		Time.timeScale = 0f;
 		
 		m_AudioMgr.StopConstMusic(MusicType.Puteng01);
@@ -1817,7 +1817,7 @@ public class UICtrl : MonoBehaviour
 	/// </summary>
 	public void ExitShare()
 	{
-		if (!m_AlreaLastW)
+		if (!m_AlreadyLastWords)
 		{
 			ShowLastWords();
 		}
