@@ -151,7 +151,7 @@ public class BezierCtrl : MonoBehaviour {
 
         // Relies on the enum order. Every value before HeroGetClothe0 gets a shadow, so ShadowTran
         // must not be null for those values.
-        if ((int)BeziType < (int)BezierEnum.HeroGetClothe0)
+        if (BeziType < BezierEnum.HeroGetClothe0)
         {
             task.ShadowTran = ShadowTran;
             ShadowTran.localPosition = tran.localPosition;
@@ -387,7 +387,7 @@ public class BezierCtrl : MonoBehaviour {
                 // timing.
                 tran.localPosition = task.DestVec;
                 tran.localRotation = Quaternion.identity;
-                if ((int)task.BeziType < (int)BezierEnum.HeroGetClothe0)
+                if (task.BeziType < BezierEnum.HeroGetClothe0)
                 {
                     task.ShadowTran.localPosition = tran.localPosition + m_ShaOriVec;
                 }
@@ -398,10 +398,9 @@ public class BezierCtrl : MonoBehaviour {
             
            
             float fRelaBezie = task.fUsedTime / task.fTotalTime;
-            Vector3 vec = GetBezierPos(fRelaBezie, task.SourVec, task.DestVec, task.Ctrl0Vec, task.Ctrl1Vec);
-            tran.localPosition = vec;
+            tran.localPosition = GetBezierPos(fRelaBezie, task.SourVec, task.DestVec, task.Ctrl0Vec, task.Ctrl1Vec);
 
-            if ((int)task.BeziType < (int)BezierEnum.HeroGetClothe0)
+            if (task.BeziType < BezierEnum.HeroGetClothe0)
             {
                 tran.localRotation = Quaternion.Euler(Vector3.Slerp(m_NorRota, task.DestRota, fRelaBezie));
 

@@ -407,10 +407,7 @@ public class GlobalData
     /// <param name="loud"></param>
     public void SaveLoud(int loud)
     {
-        string Content = string.Empty;
-        Content = Content + loud.ToString();
-
-        File.WriteAllText(Application.persistentDataPath + "/Loud.txt", Content, System.Text.Encoding.UTF8);
+        File.WriteAllText(Application.persistentDataPath + "/Loud.txt", loud.ToString(), System.Text.Encoding.UTF8);
     }
 
 
@@ -431,10 +428,7 @@ public class GlobalData
     /// <param name="music"></param>
     public void SaveMusic(int music)
     {
-        string Content = string.Empty;
-        Content = Content + music.ToString();
-
-        File.WriteAllText(Application.persistentDataPath + "/Music.txt", Content, System.Text.Encoding.UTF8);
+        File.WriteAllText(Application.persistentDataPath + "/Music.txt", music.ToString(), System.Text.Encoding.UTF8);
     }
 
 

@@ -4,13 +4,13 @@ using UnityEngine.UI;
 public class HeroCollider : MonoBehaviour {
     LayoutCtrl m_LayoutCtrl;
     UICtrl m_UICtrl;
-    LayerMask m_SnakeLayer = (LayerMask)0;
+    LayerMask m_SnakeLayer = 0;
 
     private void Awake()
     {
         // NameToLayer returns a layer index, not a bit mask, so the comparison below matches
         // gameObject.layer directly. If the layer is missing it gives -1 and no collider matches.
-        m_SnakeLayer = (LayerMask)LayerMask.NameToLayer("Snake");
+        m_SnakeLayer = LayerMask.NameToLayer("Snake");
     }
 
     private void OnTriggerEnter(Collider other) {

@@ -272,7 +272,7 @@ public partial class LayoutCtrl : MonoBehaviour
         }
         else
         {
-            shadowTran = (Transform)Instantiate(m_EagleShadowPref);
+            shadowTran = Instantiate(m_EagleShadowPref);
             shadowTran.SetParent(m_EagleParent);
             shadowTran.localScale = Vector2.one;
         }
@@ -284,7 +284,7 @@ public partial class LayoutCtrl : MonoBehaviour
         }
         else
         {
-            eagleTran = (Transform)Instantiate(m_EaglePrefab);
+            eagleTran = Instantiate(m_EaglePrefab);
 
             eagleTran.SetParent(m_EagleParent);
             eagleTran.localScale = Vector2.one;
@@ -874,7 +874,7 @@ public partial class LayoutCtrl : MonoBehaviour
         }
         else
         {
-            feaTran = (Transform)Instantiate(m_FeaPrefab);
+            feaTran = Instantiate(m_FeaPrefab);
             feaTran.SetParent(m_FeaParent);
             feaTran.localScale = Vector2.one;
         }

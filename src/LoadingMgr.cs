@@ -79,8 +79,7 @@ public class LoadingMgr : MonoBehaviour
             // First login opens the guide instead of the grid and game UI.
             if (GlobalData.Instance.m_FirstLogin == 0)
             {
-                Transform tmpTrans = curCanvasTransform.Find("Guide");
-                tmpTrans.gameObject.SetActive(true);
+                curCanvasTransform.Find("Guide").gameObject.SetActive(true);
             }
             else
             {

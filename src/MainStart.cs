@@ -194,7 +194,7 @@ public class MainStart : MonoBehaviour
     {
         // Waits one frame before building the overlay.
         yield return 0;
-        m_CallbackUI = Instantiate(m_CallbackPref) as Transform;
+        m_CallbackUI = Instantiate(m_CallbackPref);
         m_CallbackUI.name = m_CallbackPref.name;//去除副本的名字
         m_CallbackUI.SetParent(transform.parent);
         m_CallbackUI.localScale = Vector3.one;
@@ -207,7 +207,7 @@ public class MainStart : MonoBehaviour
     IEnumerator LoadDanmu()
     {
         yield return 0;
-        m_DanmuMgr = Instantiate(m_DanmuPref) as Transform;
+        m_DanmuMgr = Instantiate(m_DanmuPref);
         m_DanmuMgr.name = m_DanmuPref.name;//去除副本的名字
         m_DanmuMgr.SetParent(transform.parent);
         m_DanmuMgr.localScale = Vector3.one;

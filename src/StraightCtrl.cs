@@ -99,8 +99,7 @@ public class StraightCtrl : MonoBehaviour
 				{
 					// Fraction stays below 1 here, since reaching fTotalTime takes the branch
 					// above and snaps to DestVec.
-					Vector3 vTarget = Vector3.Lerp(task.SourVec, task.DestVec, task.fUsedTime / task.fTotalTime);
-					tran.localPosition = vTarget;
+					tran.localPosition = Vector3.Lerp(task.SourVec, task.DestVec, task.fUsedTime / task.fTotalTime);
 				}
 				m_StraightTaskMap[tran] = task;
 			}

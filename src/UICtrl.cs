@@ -1230,8 +1230,7 @@ public class UICtrl : MonoBehaviour
 		else
 		{
 			string text = m_InputField.text;
-			string str = text.Trim();
-			if (str.Length == 0)
+			if (text.Trim().Length == 0)
 			{
 				m_Confirm.ShowTip(GlobalData.Instance.GetLanContent("Log44"));
 				return;
@@ -1809,7 +1808,7 @@ public class UICtrl : MonoBehaviour
 		m_ShaTex.gameObject.SetActive(true);
 		m_AudioMgr.PlayDynamicAudioByName(MusicType.UIChange);
 		fileName = Application.persistentDataPath + "/Screenshot.png";
-		StartCoroutine(CaptureByRect(new Rect(0, 0, (float)Screen.width, (float)Screen.height), fileName));
+		StartCoroutine(CaptureByRect(new Rect(0, 0, Screen.width, Screen.height), fileName));
 	}
 	
 	/// <summary>
