@@ -347,13 +347,13 @@ public class BezierCtrl : MonoBehaviour {
                 // are sent partway through the move.
                 if(task.BeziType ==  BezierEnum.ClockSlash || task.BeziType == BezierEnum.ClockStraight || task.BeziType==BezierEnum.UnCloSlash || task.BeziType==BezierEnum.UnCloStraight)
                 {
-                    tran.localScale = new Vector3(1, 1, 1);
+                    tran.localScale = m_NorScale;
                     m_LayoutCtrl.ChangeAnotherHero(3);
                     task.ShadowTran.localRotation = Quaternion.identity;
                 }
                 else if(task.BeziType == BezierEnum.LeftUpEx || task.BeziType == BezierEnum.RightUpEx || task.BeziType == BezierEnum.StraightUpEx)
                 {
-                    tran.localScale = new Vector3(1, 1, 1);
+                    tran.localScale = m_NorScale;
                     m_LayoutCtrl.RevertExHeroState();
                 }
                 else if (task.BeziType >= BezierEnum.HeroGetClothe0)

@@ -48,7 +48,7 @@ public class CallbackManager : MonoBehaviour
             // Subtracting the period keeps leftover time, so the frame rate averages out to one
             // sprite every 0.2 seconds.
             m_ChangeTimer -= m_ChangeTime;
-            m_SprOrder = (m_SprOrder + 1) % 4;
+            m_SprOrder = (m_SprOrder + 1) % m_LoadSpr.Length;
         }
         m_WaitTimer += Time.deltaTime;
         if(m_WaitTimer>=m_WaitTime)

@@ -358,13 +358,13 @@ public partial class LayoutCtrl : MonoBehaviour
 
         //初始化旋转
         m_RotDirec = GlobalData.Instance.GetRanInt(0, m_iMaxRowNum) > 50 ? 1 : -1;
-        m_EagleRot = GlobalData.Instance.GetRanInt(3, 10) * m_RotDirec;
+        m_EagleRot = GlobalData.Instance.GetRanInt(m_FallRotMin, m_FallRotMax) * m_RotDirec;
         //hero0
         m_RotDirec = GlobalData.Instance.GetRanInt(0, m_iMaxRowNum) > 50 ? 1 : -1;
-        m_Hero0Rot = GlobalData.Instance.GetRanInt(3, 10) * m_RotDirec;
+        m_Hero0Rot = GlobalData.Instance.GetRanInt(m_FallRotMin, m_FallRotMax) * m_RotDirec;
         //hero1
         m_RotDirec = GlobalData.Instance.GetRanInt(0, m_iMaxRowNum) > 50 ? 1 : -1;
-        m_Hero1Rot = GlobalData.Instance.GetRanInt(3, 10) * m_RotDirec;
+        m_Hero1Rot = GlobalData.Instance.GetRanInt(m_FallRotMin, m_FallRotMax) * m_RotDirec;
     }
 
     /// <summary>
@@ -579,17 +579,17 @@ public partial class LayoutCtrl : MonoBehaviour
                     default:
                         break;
                 }
-                // m_SpeedReverse is negated every frame while the bird is within m_ShiftGrid*120
+                // m_SpeedReverse is negated every frame while the bird is within m_ShiftGrid*m_iNorWidth
                 // of its start, which makes the Lerp alternate between speeding up and slowing
                 // down.
                 if (m_BeCaught[i] && eagleState != EagleState.Naked && m_CatchEagle)
                 {
                     m_EagleMoveX[i] = Mathf.Abs(thisEagle.localPosition.x - m_OriginPosList[i].x);
-                    if (m_EagleMoveX[i] < (m_ShiftGrid * 120f / 2f))
+                    if (m_EagleMoveX[i] < (m_ShiftGrid * m_iNorWidth / 2f))
                     {
                         m_SpeedReverse[i] = -m_SpeedReverse[i];
                     }
-                    else if (m_EagleMoveX[i] < (m_ShiftGrid * 120f))
+                    else if (m_EagleMoveX[i] < (m_ShiftGrid * m_iNorWidth))
                     {
                         m_SpeedReverse[i] = -m_SpeedReverse[i];
                     }
@@ -799,7 +799,7 @@ public partial class LayoutCtrl : MonoBehaviour
                 }
                 // Adds up the rise since last frame. Each 160 units reveals one row.
                 m_EagleMoveY += (m_CurEagle.localPosition - m_EagleFlyOriginPos).y - m_EagleLastMoveY;
-                if (m_EagleMoveY >= 160f) //抓鸟上升网格
+                if (m_EagleMoveY >= m_iNorHeight) //抓鸟上升网格
                 {
                     m_EagleMoveY = 0;
 

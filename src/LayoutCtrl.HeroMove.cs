@@ -53,7 +53,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 		}
         if (m_Left)
         {
-            if (m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.MidBehind || m_LayoutType == LayoutType.LeftBehind)
+            if (m_LayoutType == LayoutType.whole || m_LayoutType == LayoutType.MidBehind || m_LayoutType == LayoutType.LeftBehind)
             {
                 if (m_Hero0Ctrled)
                 {
@@ -207,7 +207,7 @@ public partial class LayoutCtrl : MonoBehaviour {
         {
             // When m_Left is false, the branches match the m_Left branch except for the layout they
             // end in. LeftBehind takes the default layout's poses.
-            if (m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.MidBehind || m_LayoutType == LayoutType.LeftBehind)
+            if (m_LayoutType == LayoutType.whole || m_LayoutType == LayoutType.MidBehind || m_LayoutType == LayoutType.LeftBehind)
             {
                 if (m_Hero0Ctrled)
                 {
@@ -354,7 +354,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 		m_Left = bLeft;
 		if(bLeft){
 			//左遍移动
-			if(m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.LeftBehind){
+			if(m_LayoutType == LayoutType.whole || m_LayoutType == LayoutType.LeftBehind){
 				if(m_Hero0Ctrled){//controlling hero0
 					// An index modulo a positive row length is never negative, so this check
 					// always passes and this branch never shows the border tip.
@@ -475,7 +475,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 			}
 		}else{
 			//右遍移动
-			if(m_LayoutType == default(LayoutType) || m_LayoutType == LayoutType.LeftBehind){
+			if(m_LayoutType == LayoutType.whole || m_LayoutType == LayoutType.LeftBehind){
 				if(m_Hero0Ctrled){
 					// This right-side border check also reads the other hero's column. Example
 					// with m_iRow = 5: column 4 gives 4+1 = 5, which is not below 5, so the jump
@@ -485,7 +485,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 						if(CanMoveRight()){
 							// A negative speed pans the view the opposite way to the left-side
 							// pan, and only while CanMoveRight allows it.
-							m_fMovingSpeedX = -220f;
+							m_fMovingSpeedX = -m_fMovingSpeedXCon;
 						}else{
 							m_fMovingSpeedX = 0;
 						}
@@ -506,7 +506,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 					if(m_iHero0Serial%m_iMaxRowNum + 1 < m_iRow){
 						Hero1DropClothes++;
 						if(CanMoveRight()){
-							m_fMovingSpeedX = -220f;
+							m_fMovingSpeedX = -m_fMovingSpeedXCon;
 						}else{
 							m_fMovingSpeedX = 0;
 						}
@@ -642,7 +642,7 @@ public partial class LayoutCtrl : MonoBehaviour {
 	public void ExchangePos(){
 		m_HeroMoving = true;
 		m_ExchangeCD = 0;
-		if(m_LayoutType == default(LayoutType)){
+		if(m_LayoutType == LayoutType.whole){
 			if(m_Hero0Ctrled){
 				m_fMovingSpeedX = 0;
 				// Both heroes may lose clothing, and each check uses the tile it stands on before

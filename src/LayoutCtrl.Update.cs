@@ -495,26 +495,26 @@ public partial class LayoutCtrl : MonoBehaviour
         }
         if (!m_CameMovSuc)
         {
-            if (m_VerticalLength < 160)
+            if (m_VerticalLength < m_iNorHeight)
             {
                 m_fYRisingT += Time.deltaTime;
                 // The speed ramps from 0 to m_fMovingSpeedConst over the first 0.5 s. After that
                 // it stays at whatever value was last set.
-                if (m_fYRisingT < 0.5f)
+                if (m_fYRisingT < m_fYRisingTCon)
                 {
-                    m_fMovingSpeedY = Mathf.Lerp(0, m_fMovingSpeedConst, m_fYRisingT / 0.5f);
+                    m_fMovingSpeedY = Mathf.Lerp(0, m_fMovingSpeedConst, m_fYRisingT / m_fYRisingTCon);
                 }
                 float move = m_fMovingSpeedY * Time.deltaTime;
                 // The final step is clamped so the total is exactly 160. For example, at 150
                 // travelled with a move of 15, only 10 is applied. m_VerticalLength still gets the
                 // full 15, which ends the glide on the next frame.
-                if (m_VerticalLength + move < 160.0f)
+                if (m_VerticalLength + move < m_iNorHeight)
                 {
                     base.transform.localPosition += new Vector3(0, -move, 0);
                 }
                 else
                 {
-                    base.transform.localPosition += new Vector3(0, -(160 - m_VerticalLength), 0);
+                    base.transform.localPosition += new Vector3(0, -(m_iNorHeight - m_VerticalLength), 0);
                 }
                 m_VerticalLength += move;
 

@@ -84,7 +84,7 @@ public partial class LayoutCtrl : MonoBehaviour
 	/// Animation frame offsets 0 to 8, one for each of the m_FrameSingle (9) frames.
 	/// </summary>
 	int[]						HeroAnimDelta = new int[9]{0,1,2,3,4,5,6,7,8};
-	int							m_iCurLine = 18;
+	int							m_iCurLine = m_iLines;
 	/// <summary>
 	/// Grid cells are keyed by row serial. Clouds, milestones and recycling all look rows up here.
 	/// </summary>
@@ -533,7 +533,7 @@ public partial class LayoutCtrl : MonoBehaviour
 		m_ClothBigRan = GlobalData.Instance.m_RuleDic[0].pointA;
 		m_ClothOddRan = GlobalData.Instance.m_RuleDic[0].pointB;
 		m_ClothSmallRan = GlobalData.Instance.m_RuleDic[0].pointC;
-		m_iCurLine = 18;
+		m_iCurLine = m_iLines;
 		// The view and the four background panels go back where Start and Awake left them.
 		transform.localPosition = m_RootOriginPos;
 		PlaceBackPanels();

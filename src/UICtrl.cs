@@ -153,7 +153,7 @@ public class UICtrl : MonoBehaviour
 		fileName2 = Application.persistentDataPath + "/ScreenShotInside.png";
 		// One caption index is drawn per call, so all three frames show the same caption.
 		int RanOrder = GlobalData.Instance.GetRanInt(0, 4);
-		for (int i=0; i<3; i++)
+		for (int i=0; i<m_FrameArr.Length; i++)
 		{
 			m_FrameArr[i] = m_FrameParent.transform.Find("Frame" + i);
 			m_MaskArr[i] = m_FrameArr[i].Find("Mask").GetComponent<Image>();
@@ -887,7 +887,7 @@ public class UICtrl : MonoBehaviour
 		Transform GetClothes = transform.Find("Clothes");
 		// Five pooled flying-clothes images are reused by ShowPackClothes and ShowClothes. No more
 		// than five can be shown at once.
-		for (int i=0; i<5; i++)
+		for (int i=0; i<m_GetClotheTran.Length; i++)
 		{
 			m_GetClotheTran[i] =GetClothes.Find(i.ToString());
 			m_GetClotheImg[i] = m_GetClotheTran[i].GetComponent<Image>();
