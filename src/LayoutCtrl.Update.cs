@@ -510,11 +510,11 @@ public partial class LayoutCtrl : MonoBehaviour
                 // full 15, which ends the glide on the next frame.
                 if (m_VerticalLength + move < m_iNorHeight)
                 {
-                    base.transform.localPosition += new Vector3(0, -move, 0);
+                    transform.localPosition += new Vector3(0, -move, 0);
                 }
                 else
                 {
-                    base.transform.localPosition += new Vector3(0, -(m_iNorHeight - m_VerticalLength), 0);
+                    transform.localPosition += new Vector3(0, -(m_iNorHeight - m_VerticalLength), 0);
                 }
                 m_VerticalLength += move;
 
@@ -525,19 +525,19 @@ public partial class LayoutCtrl : MonoBehaviour
                     // -(−110+120) = -10, which lands exactly at -120.
                     if (Mathf.Abs(m_HorizontalLength) + Mathf.Abs(m_fMovingSpeedX * Time.deltaTime) < 120)
                     {
-                        base.transform.localPosition += new Vector3(m_fMovingSpeedX * Time.deltaTime, 0, 0);
+                        transform.localPosition += new Vector3(m_fMovingSpeedX * Time.deltaTime, 0, 0);
                         m_HorizontalLength += m_fMovingSpeedX * Time.deltaTime;
                     }
                     else
                     {
                         if (m_fMovingSpeedX < 0)
                         {
-                            base.transform.localPosition += new Vector3(-(m_HorizontalLength + 120), 0, 0);
+                            transform.localPosition += new Vector3(-(m_HorizontalLength + 120), 0, 0);
                             m_HorizontalLength = -120;
                         }
                         else
                         {
-                            base.transform.localPosition += new Vector3(120 - m_HorizontalLength, 0, 0);
+                            transform.localPosition += new Vector3(120 - m_HorizontalLength, 0, 0);
                             m_HorizontalLength = 120;
                         }
                     }
