@@ -355,14 +355,17 @@ public class UICtrl : MonoBehaviour
     
 	/// <summary>
 	/// Only a completed view grants the reward. The watch panel is closed and the layout is marked
-	/// as already played. AdsAssistPanel runs only after the player confirms the dialog; a skipped
-	/// view resumes the game at once. Either way the waiting overlay goes.
+	/// as already played. The game stays paused until the player confirms the dialog, where
+	/// AdsAssistPanel resumes it; a skipped view resumes the game at once. Either way the waiting
+	/// overlay goes.
 	/// </summary>
 	public void OnAdFinished(AdFinishedEventArgs onAdFinishEvent)
 	{
 		m_CallbackUI.gameObject.SetActive(false);
 		if (onAdFinishEvent.IsCompletedView)
 		{
+			// Hiding the overlay cleared the pause (CallbackManager.OnDisable); it lasts until OK.
+			m_isPause = true;
 			m_AdFinish = AdsAssistPanel;
 			m_WatchUI.gameObject.SetActive(false);
 			m_layoutCtrl.m_AlreadyPlay = true;

@@ -235,6 +235,10 @@ public class ScreenTests
         Assert.False(Game.Shown("Canvas/UI/Watch") || Game.Shown("Canvas/CallbackUI"));
         Assert.True(Layout.m_AlreadyPlay && Game.Shown("Canvas/Confirm/Dialog/OK"));
         Assert.Equal(GlobalData.Instance.GetLanContent("Played video successfully, get ad reward !"), TextOf("Canvas/Confirm/Dialog/Text"));
+        // The game stays paused under the dialog until OK: a swipe there is ignored.
+        Assert.True(UI.m_isPause);
+        Step(game, 1);
+        Assert.Equal(score, Layout.m_CurrentScore);
         // The release of the touch that pressed OK, which LayoutCtrl swallows.
         game.Run("send Canvas/Confirm PressOK", "touch ended 375 300");
         Assert.Equal((hero0 + 3, hero1 + 3), (Layout.HERO0NUM, Layout.HERO1NUM));
